@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Facebook.Unity
+{
+    public enum HttpMethod
+    {
+        GET,
+        POST,
+        DELETE
+    }
+}

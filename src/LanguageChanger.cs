@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class LanguageChanger : MonoBehaviour {
+    public void ChangeLanguage()
+    {
+        ClerkGame.SetNextLanguage();
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PuzzleChildrenCell : MonoBehaviour
+{
+    public PuzzleChildren puzzleChildren;
+    public bool IsFilled;
+}

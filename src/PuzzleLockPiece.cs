@@ -1,0 +1,13 @@
+using System;
+
+public class PuzzleLockPiece : Tap
+{
+
+    public PuzzleLock puzzleLock;
+    public int index;
+
+    public override void OnTapped(object obj, EventArgs e)
+    {
+        puzzleLock.OnClick(index);
+    }
+}

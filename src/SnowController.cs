@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SnowController : MonoBehaviour
+{
+    void Start()
+    {
+        GetComponent<Renderer>().sortingLayerName = "UI";
+    }
+}
