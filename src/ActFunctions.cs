@@ -53,7 +53,7 @@ public static class ActFunctions
 		return action;
 	}
 
-	public static void ConvertObjects (UnityEngine.Object[] acts, ref IAct[] actsArray, Dictionary<string,IAct> actDictionary = null)
+	public static void ConvertObjects (UnityEngine.Object[] acts, out IAct[] actsArray, Dictionary<string,IAct> actDictionary = null)
 	{
 		int count = acts.Length;
 		actsArray = new IAct[count];

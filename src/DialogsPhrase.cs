@@ -7,7 +7,7 @@ public class DialogsPhrase : MonoBehaviour {
     /// <summary>
     /// диалог
     /// </summary>
-	public DialogNew dialog;
+	public Dialog dialog;
     /// <summary>
     /// ответы
     /// </summary>

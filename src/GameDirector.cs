@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using AltaNex;
 
 /// <summary>
 /// Скрипт, исполняющий действия на сцене. Проигрывает "акты" по очереди. 

@@ -232,7 +232,7 @@ public class Gameplay: MonoBehaviour, IAct
 		}
 	}
 
-	public void Play( string callbackObject, string callbackFunction, bool fastForward = false )
+	public void Play( string callbackObject = null, string callbackFunction = null, bool fastForward = false )
 	{
 		// A paused piece can be resumed. A completed one must go through ResetState before it
 		// plays again.

@@ -18,13 +18,13 @@ public class GoalPan : MonoBehaviour {
         GetComponent<SimplePanGesture>().Panned -= onPanned;
     }
 
-    public virtual void onPanStarted(object sender, EventArgs e)
+    public virtual void onPanStarted(object sender, System.EventArgs e)
     {
         SimplePanGesture gesture = sender as SimplePanGesture;
         startPosition = gesture.WorldTransformCenter;
     }
 
-    public virtual void onPanned(object sender, EventArgs e)
+    public virtual void onPanned(object sender, System.EventArgs e)
     {
         if (startPosition != Vector3.zero)
         {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using UnityEngine.UI;
-using AltaNex;
 
 /// <summary>
 /// Скрипт монолога. Показывает текст по textID в своём окне.

@@ -85,7 +85,7 @@ public class PuzzleChildrenChild : DragAndDrop
         return cellsCurrent != null;
     }
 
-    protected void OnTouchBegan2(object obj, EventArgs e)
+    protected void OnTouchBegan2(object obj, System.EventArgs e)
     {
         Sound.Instance.Play(soundTap, 1f);
     }

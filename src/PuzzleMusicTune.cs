@@ -8,7 +8,7 @@ public class PuzzleMusicTune : Tap
 
     public PuzzleMusic puzzleMusic;
 
-    public override void OnTapped(object obj, EventArgs e)
+    public override void OnTapped(object obj, System.EventArgs e)
     {
         if (puzzleMusic.IsTappable)
         {

@@ -33,7 +33,7 @@ public class Swipe : Gameplay
         GetComponent<TouchScript.Gestures.Simple.SimplePanGesture>().PanCompleted -= onPanCompleted;
     }
 
-    public virtual void onPanStarted(object sender, EventArgs e)
+    public virtual void onPanStarted(object sender, System.EventArgs e)
     {
         switch (GameplayStatus)
         {
@@ -51,7 +51,7 @@ public class Swipe : Gameplay
         }
     }
 
-    public virtual void onPanned(object sender, EventArgs e) 
+    public virtual void onPanned(object sender, System.EventArgs e) 
     {
         switch (GameplayStatus)
         {
@@ -79,7 +79,7 @@ public class Swipe : Gameplay
         }
     }
 
-    public virtual void onPanCompleted(object sender, EventArgs e)
+    public virtual void onPanCompleted(object sender, System.EventArgs e)
     {
         switch (GameplayStatus)
         {

@@ -22,7 +22,7 @@ public class Tap : Gameplay
         }
     }
 
-    public virtual void OnTapped(object obj, EventArgs e)
+    public virtual void OnTapped(object obj, System.EventArgs e)
     {
         tapCountCurrent++;
 

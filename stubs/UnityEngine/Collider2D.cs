@@ -1,0 +1,31 @@
+// Stand-in for the engine's 2D colliders (UnityEngine): point tests in world space for mouse messages and gestures.
+namespace UnityEngine
+{
+	public class Collider2D : Behaviour
+	{
+		public Vector2 offset;
+		protected virtual Vector2 Size { get { return Vector2.zero; } }
+
+		public Bounds bounds
+		{
+			get
+			{
+				Vector3 s = transform.lossyScale, c = transform.position + Vector3.Scale(offset, s);
+				return new Bounds(new Vector3(c.x, c.y, transform.position.z), new Vector3(Mathf.Abs(Size.x * s.x), Mathf.Abs(Size.y * s.y), 0));
+			}
+		}
+
+		public bool OverlapPoint(Vector2 point)
+		{
+			if (!isActiveAndEnabled) return false;
+			Bounds b = bounds;
+			return point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y;
+		}
+	}
+
+	public class BoxCollider2D : Collider2D
+	{
+		public Vector2 size = Vector2.one;
+		protected override Vector2 Size { get { return size; } }
+	}
+}
