@@ -111,6 +111,7 @@ namespace UnityEngine
 				return r;
 			}
 			comps.Add(c);
+			InitSerialized(c);
 			if (c is Behaviour b && activeInHierarchy)
 			{
 				Player.Enter();

@@ -114,6 +114,19 @@ namespace UnityEngine
 			if (from is Behaviour b) ((Behaviour)to).en = b.en;
 		}
 
+		// As the editor's serializer leaves them: serialized arrays, lists and strings of a script are never null.
+		internal static void InitSerialized(Object o)
+		{
+			for (Type t = o.GetType(); t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+				foreach (FieldInfo f in Fields(t))
+					if (f.GetValue(o) == null)
+					{
+						if (f.FieldType.IsArray) f.SetValue(o, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+						else if (f.FieldType == typeof(string)) f.SetValue(o, "");
+						else if (f.FieldType.IsGenericType) f.SetValue(o, Activator.CreateInstance(f.FieldType));
+					}
+		}
+
 		static IEnumerable<FieldInfo> Fields(Type t)
 		{
 			bool own = t.Assembly == typeof(Object).Assembly;

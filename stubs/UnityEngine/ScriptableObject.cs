@@ -9,6 +9,7 @@ namespace UnityEngine
 		public static ScriptableObject CreateInstance(Type type)
 		{
 			var o = (ScriptableObject)Activator.CreateInstance(type, true);
+			InitSerialized(o);
 			Player.Call(o, "Awake");
 			Player.Call(o, "OnEnable");
 			return o;

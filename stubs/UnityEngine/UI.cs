@@ -67,7 +67,12 @@ namespace UnityEngine.UI
 
 	public class Text : Graphic
 	{
-		public string text = "";
+		string shown = "";
+		public string text
+		{
+			get { return shown; }
+			set { if (shown != value && !string.IsNullOrEmpty(value)) Debug.Log("Text '" + name + "' shows: " + value); shown = value; }
+		}
 	}
 
 	public class Image : Graphic
