@@ -88,12 +88,12 @@ public class BossFight1 : MonoBehaviour, IAct
     public void BossFightActivate()
     {
         bossFightUI = BossFightHUD.GetComponent<BossFightUI>();
-        bossFightUI.ChangeFighterStatus(string.Empty, string.Empty);
 
         gameObject.SetActive(true);
         activate = true;
 
         bossFightUI.gameObject.SetActive(true);
+        bossFightUI.ChangeFighterStatus(string.Empty, string.Empty);
 
         FesteHealth = 10;
         bossFightUI.Fighter1SetName(ClerkGame.GetText(1001));

@@ -94,12 +94,12 @@ public class BossFight2 : MonoBehaviour, IAct
     public void BossFightActivate()
     {
         bossFightUI = BossFightHUD.GetComponent<BossFightUI>();
-        bossFightUI.ChangeFighterStatus(string.Empty, string.Empty);
 
         gameObject.SetActive(true);
         activate = true;
 
         bossFightUI.gameObject.SetActive(true);
+        bossFightUI.ChangeFighterStatus(string.Empty, string.Empty);
 
         PlayerTurn = true;
 

@@ -76,7 +76,8 @@ public static class Encipherer {
                 {
                     using (CryptoStream cryptoStream = new CryptoStream(memStream, decryptor, CryptoStreamMode.Read))
                     {
-                        byteCount = cryptoStream.Read(plainTextBytes, 0, plainTextBytes.Length);
+                        int read;
+                        while ((read = cryptoStream.Read(plainTextBytes, byteCount, plainTextBytes.Length - byteCount)) > 0) byteCount += read;
                         memStream.Close();
                         cryptoStream.Close();
                     }

@@ -52,6 +52,10 @@ public class GameDirector : Gameplay
 				playing = false;
 				index = currentActIndex;
 	        }
+			if (playNext)
+			{
+				PlayAct(index);
+			}
 		}
 		else
 		{
@@ -75,7 +79,7 @@ public class GameDirector : Gameplay
     {
         OnActComplete();
 		currentActIndex++;
-		if (playing && !isFastForward)
+		if (playing)
 		{
 			playNext = true;		
 		}

@@ -365,20 +365,22 @@ public class Gameplay: MonoBehaviour, IAct
 		if (!isFeedbackOn) {
 			isFeedbackOn = true;
 
-			// custom feedbackObject if exist
-			GameObject feedbackObject = (this.feedbackObject != null)? this.feedbackObject: gameObject;
-
 			// set feedback mode
 			switch (feedbackMode) {
 				case FeedbackMode.Lightning:
 					DoHelp();
+					// The helper keeps its own isHelpOn flag, so this one is cleared here.
+					isFeedbackOn = false;
 					break;
 
 				case FeedbackMode.Scale:
-					StandardAnimations.DoScale( feedbackObject );
+					DoScale();
 				break;
 
 				case FeedbackMode.Vibration:
+					StartCoroutine(FeedbackVibration());
+					break;
+
 				case FeedbackMode.VibrationAndArrow:
 					StartCoroutine(FeedbackVibration());
 					// Both coroutines clear the flag, so the arrow's 0.25 seconds releases it

@@ -43,6 +43,7 @@ public class MovingBack : MonoBehaviour {
 			back.transform.parent = center.transform.parent;
 			backs[i] = back;
 		}
+		center.SetActive( false );
 		backs[count] = left;
 
 		float xWidth = center.GetComponent<SpriteRenderer>().sprite.bounds.size.x;
@@ -96,6 +97,7 @@ public class MovingBack : MonoBehaviour {
 			back.transform.parent = center.transform.parent;
 			backs[i] = back;
 		}
+		center.SetActive( false );
 		backs[count] = right;
 
 		float xWidth = center.GetComponent<SpriteRenderer>().sprite.bounds.size.x;
@@ -158,7 +160,7 @@ public class MovingBack : MonoBehaviour {
 						}
 						Destroy( back.gameObject );
 						destroyed = true;
-						if (count == 1) {
+						if (count == 2) {
 							isMove = false;
 						}
 						break;

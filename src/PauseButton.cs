@@ -11,6 +11,7 @@ public class PauseButton : MonoBehaviour {
 	private bool onPause;
 	private bool pauseColliderEnabled;
 	private bool goalBlock;
+	private bool helpInteractable = true;
 	private CustomCursor.CursorState cursorState;
 
 	void Awake(){
@@ -69,12 +70,14 @@ public class PauseButton : MonoBehaviour {
 		if (value) {
 			SetEnabledGameplay( !pauseColliderEnabled );
 			goal.SetBlock( goalBlock );
+			this.HelpButton.interactable = helpInteractable;
 			CustomCursor.SetState( cursorState );
 		}
 		else {
 			pauseColliderEnabled = !IsEnabledGameplay;
 			cursorState = CustomCursor.GetState();
 			goalBlock = goal.IsBlock();
+			helpInteractable = this.HelpButton.interactable;
 			SetEnabledGameplay( false );
 			CustomCursor.SetState( CustomCursor.CursorState.Usual );
 		}

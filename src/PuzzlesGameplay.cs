@@ -48,7 +48,7 @@ public class PuzzlesGameplay : NecessaryGameplay {
 					return false;
 				}
 			}
-			return true;
+			EncoreComplete();
 		}
 		return false;
 	}

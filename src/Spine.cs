@@ -31,6 +31,7 @@ public class Spine : Gameplay
                 break;
             case Status.InProcess:
                 angleSumm = 0f;
+                SpineStarted();
                 break;
             case Status.Complete:
                 break;

@@ -281,6 +281,8 @@ public class UnblockPuzzle : Gameplay
 	public void PickSBlock() //алгоритм, запускаемый при нажатии и отпускании клавиши мыши
 	{
 		picked = 1; // объект выбран
+		actx = SBlock_pos[pickedid, 0]; // якорь - там, где блок стоит
+		acty = SBlock_pos[pickedid, 1];
 		if (orient == 1)
 		{
 			//кардинально вверх (по y)

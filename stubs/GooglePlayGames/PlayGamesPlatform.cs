@@ -24,8 +24,10 @@ namespace GooglePlayGames
 		public static bool DebugLogEnabled;
 		// Progress (percent) of each achievement the service accepted (stand-in record).
 		public static readonly Dictionary<string, double> Achievements = new Dictionary<string, double>();
+		// The game's achievements as set up on the service; the host fills it (stand-in record).
+		public static readonly List<IAchievementDescription> Descriptions = new List<IAchievementDescription>();
 		static PlayGamesClientConfiguration config;
-		static PlayGamesPlatform() { Player.OnReset += () => { Instance = null; config = null; DebugLogEnabled = false; Achievements.Clear(); }; }
+		static PlayGamesPlatform() { Player.OnReset += () => { Instance = null; config = null; DebugLogEnabled = false; Achievements.Clear(); Descriptions.Clear(); }; }
 
 		readonly ILocalUser user = new LocalUser(true);
 		public ILocalUser localUser { get { return user; } }
@@ -39,7 +41,7 @@ namespace GooglePlayGames
 			return Instance;
 		}
 
-		public void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback) { callback(new IAchievementDescription[0]); }
+		public void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback) { callback(Descriptions.ToArray()); }
 
 		public void ReportProgress(string achievementID, double progress, Action<bool> callback)
 		{

@@ -1,4 +1,4 @@
-// Stand-in for the Steamworks SDK (Steamworks, SteamManager): with the Steam client running (Player.SteamRunning) stats calls succeed and raise their callbacks at once.
+// Stand-in for the Steamworks SDK (Steamworks, SteamManager): with the Steam client running (Player.SteamRunning) stats calls succeed and raise their callbacks at once; without it they throw, as the SDK does.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -32,7 +32,7 @@ namespace Steamworks
 
 		public static bool RequestCurrentStats()
 		{
-			if (!Player.SteamRunning) return false;
+			if (!Player.SteamRunning) throw new System.InvalidOperationException("Steamworks is not initialized.");
 			Calls.Add("RequestCurrentStats");
 			Callback<UserStatsReceived_t>.Raise(new UserStatsReceived_t());
 			return true;
@@ -41,7 +41,7 @@ namespace Steamworks
 		// The client clears the stats (and achievements when asked) and reports them stored.
 		public static bool ResetAllStats(bool bAchievementsToo)
 		{
-			if (!Player.SteamRunning) return false;
+			if (!Player.SteamRunning) throw new System.InvalidOperationException("Steamworks is not initialized.");
 			Calls.Add("ResetAllStats(" + bAchievementsToo + ")");
 			Callback<UserStatsStored_t>.Raise(new UserStatsStored_t());
 			return true;

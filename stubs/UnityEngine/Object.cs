@@ -136,7 +136,7 @@ namespace UnityEngine
 
 		static bool SerializableType(Type t)
 		{
-			if (t.IsArray) return SerializableType(t.GetElementType());
+			if (t.IsArray) return t.GetArrayRank() == 1 && SerializableType(t.GetElementType());
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return SerializableType(t.GetGenericArguments()[0]);
 			return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || t.Assembly == typeof(Object).Assembly || DeepCopied(t);
 		}
