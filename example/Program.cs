@@ -35,19 +35,21 @@ static class Program
 		GameObject cameraObject = Make("Main Camera", r, "MainCamera");
 		cameraObject.transform.position = new Vector3(0, 0, -10);
 		cameraObject.AddComponent<Camera>().orthographicSize = 5;
-		GameObject prefabs = Make("Prefabs", r);
+		// The managers that keep themselves across loads are root objects; the curtain prefab goes with them.
+		GameObject sceneManager = Make("SceneManager", null);
+		GameObject prefabs = Make("Prefabs", sceneManager.transform);
 		prefabs.SetActive(false);
 		GameObject curtain = Make("Curtain", prefabs.transform);
 		Make("Screenshot Image", curtain.transform).AddComponent<Image>();
 		Make("Back Image", curtain.transform).AddComponent<Image>();
 		Make("Loading Text", curtain.transform).AddComponent<Text>().text = "Loading";
-		Make("SceneManager", r).AddComponent<SceneManager>().frameReceiver = curtain;
+		sceneManager.AddComponent<SceneManager>().frameReceiver = curtain;
 		Sound sound = Make("Sound", r, "Sound").AddComponent<Sound>();
 		AudioClip tapClip = AudioClip.Create("tap", 4410, 1, 44100, false);
 		sound.sounds = new AudioClip[] { tapClip };
 		Make("Settings", r).AddComponent<Settings>();
 		Make("CutscenePlayer", r).AddComponent<CutscenePlayer>();
-		Make("DataHolder", r).AddComponent<DataHolder>();
+		Make("DataHolder", null).AddComponent<DataHolder>();
 		Make("CustomCursor", r).AddComponent<CustomCursor>().textures = new Texture2D[3];
 
 		Make("Conductor", r).AddComponent<AudioSource>().gameObject.AddComponent<Conductor>();

@@ -170,7 +170,7 @@ public class SceneManager : MonoBehaviour {
 		Resources.UnloadUnusedAssets();
 		if (nextLevelIndex != -1) {
 			Application.LoadLevel(nextLevelIndex);
-		}else if (nextLevelName != null){
+		}else if (!string.IsNullOrEmpty(nextLevelName)){
 			Application.LoadLevel(nextLevelName);
 		}
 		nextLevelIndex = -1;

@@ -55,20 +55,21 @@ public static class Host
 		h.Camera = Add<Camera>("Main Camera", r, "MainCamera");
 		h.Camera.transform.position = new Vector3(0, 0, -10);
 		h.Camera.orthographicSize = 5;
-		h.Prefabs = Make("Prefabs", r);
+		// The managers that keep themselves across loads are root objects; the curtain prefab goes with them.
+		h.SceneManager = Add<SceneManager>("SceneManager");
+		h.Prefabs = Make("Prefabs", h.SceneManager.transform);
 		h.Prefabs.SetActive(false);
 		GameObject curtain = Make("Curtain", h.Prefabs.transform);
 		Add<Image>("Screenshot Image", curtain.transform);
 		Add<Image>("Back Image", curtain.transform);
 		Add<Text>("Loading Text", curtain.transform);
-		h.SceneManager = Add<SceneManager>("SceneManager", r);
 		h.SceneManager.frameReceiver = curtain;
 		h.Clip = AudioClip.Create("tap", 4410, 1, 44100, false);
 		h.Sound = Add<Sound>("Sound", r, "Sound");
 		h.Sound.sounds = new AudioClip[] { h.Clip };
 		Add<Settings>("Settings", r);
 		h.CutscenePlayer = Add<CutscenePlayer>("CutscenePlayer", r);
-		Add<DataHolder>("DataHolder", r);
+		Add<DataHolder>("DataHolder");
 		Add<CustomCursor>("CustomCursor", r).textures = new Texture2D[3];
 		h.Conductor = Add<AudioSource>("Conductor", r).gameObject.AddComponent<Conductor>();
 		h.Goal = Add<Goal>("Goal", r);

@@ -120,7 +120,7 @@ public class SceneFlowTests
 		// free version, next chapter ad-blocked, all acts skipped
 		Chapter(x =>
 		{
-			x.Root.GetComponentInChildren<DataHolder>(true).IsFree = true;
+			DataHolder.isFreeVersion = true;
 			DataHolder.adBlocksActiveList.Add("Button Scene 4");
 			return t = new[] { T(x, 0) };
 		}, 1);
