@@ -55,15 +55,9 @@ public static class Host
 		h.Camera = Add<Camera>("Main Camera", r, "MainCamera");
 		h.Camera.transform.position = new Vector3(0, 0, -10);
 		h.Camera.orthographicSize = 5;
-		// The managers that keep themselves across loads are root objects; the curtain prefab goes with them.
-		h.SceneManager = Add<SceneManager>("SceneManager");
-		h.Prefabs = Make("Prefabs", h.SceneManager.transform);
-		h.Prefabs.SetActive(false);
-		GameObject curtain = Make("Curtain", h.Prefabs.transform);
-		Add<Image>("Screenshot Image", curtain.transform);
-		Add<Image>("Back Image", curtain.transform);
-		Add<Text>("Loading Text", curtain.transform);
-		h.SceneManager.frameReceiver = curtain;
+		// The managers that keep themselves across loads are root objects.
+		h.SceneManager = Loader();
+		h.Prefabs = h.SceneManager.transform.GetChild(0).gameObject;
 		h.Clip = AudioClip.Create("tap", 4410, 1, 44100, false);
 		h.Sound = Add<Sound>("Sound", r, "Sound");
 		h.Sound.sounds = new AudioClip[] { h.Clip };
@@ -85,6 +79,19 @@ public static class Host
 		h.Monolog.textHolder = Add<Text>("Monolog Text", h.Monolog.holder.transform);
 		h.Monolog.soundTap = h.Clip;
 		return h;
+	}
+
+	// The root SceneManager with the curtain prefab it makes the loading screen from, kept under an inactive "Prefabs".
+	public static SceneManager Loader()
+	{
+		SceneManager s = Add<SceneManager>("SceneManager");
+		GameObject prefabs = Make("Prefabs", s.transform);
+		prefabs.SetActive(false);
+		GameObject curtain = s.frameReceiver = Make("Curtain", prefabs.transform);
+		Add<Image>("Screenshot Image", curtain.transform);
+		Add<Image>("Back Image", curtain.transform);
+		Add<Text>("Loading Text", curtain.transform);
+		return s;
 	}
 
 	// The "SceneController" playing the given acts; add it last, since it plays them when it wakes.

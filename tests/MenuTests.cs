@@ -36,12 +36,7 @@ public class MenuTests
 	// The menu scene as the editor lays it out: the SceneManager and DataHolder as root objects of their own.
 	static void Build(bool free, int open)
 	{
-		GameObject s = Off("SceneManager", null);
-		GameObject c = Host.Make("Curtain", Off("Prefabs", s.transform).transform);
-		Host.Add<Image>("Screenshot Image", c.transform);
-		Host.Add<Image>("Back Image", c.transform);
-		Host.Add<Text>("Loading Text", c.transform);
-		s.AddComponent<SceneManager>().frameReceiver = c;
+		Host.Loader();
 		GameObject d = Off("DataHolder", null);
 		dh = d.AddComponent<DataHolder>();
 		dh.IsFree = free;
@@ -86,7 +81,6 @@ public class MenuTests
 		pop = Off("PopUpMessage", cv).AddComponent<PopUpMessage>();
 		msg = Host.Add<Text>("Message Text", pop.transform);
 		Host.Add<PopUpAdsIsNotReady>("PopUpAdsIsNotReady", cv);
-		s.SetActive(true);
 		d.SetActive(true);
 		r.gameObject.SetActive(true);
 	}

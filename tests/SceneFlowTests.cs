@@ -40,12 +40,7 @@ public class SceneFlowTests
 	// The menu: a root SceneManager holding the curtain template, and a MainMenu.
 	static void Menu()
 	{
-		SceneManager s = Host.Add<SceneManager>("SceneManager");
-		GameObject p = Host.Make("Prefabs", s.transform), k = s.frameReceiver = Host.Make("Curtain", p.transform);
-		p.SetActive(false);
-		Host.Add<Image>("Screenshot Image", k.transform);
-		Host.Add<Image>("Back Image", k.transform);
-		Host.Add<Text>("Loading Text", k.transform);
+		Host.Loader();
 		Transform r = Root("Menu");
 		MainMenu m = Host.Add<MainMenu>("MainMenu", r);
 		foreach (var f in typeof(MainMenu).GetFields())
