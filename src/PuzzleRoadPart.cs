@@ -85,7 +85,7 @@ public class PuzzleRoadPart : Tap {
 	
 	//--------------------------------------------------------
 	public void ShowWrongVibrationFinish() {
-		StandardAnimations.DoMoveFromToTime(gameObject, transform.localPosition, positionStart, speedTo, puzzleRoad.gameObject,"MoveFromFinish", false);
+		StandardAnimations.DoMoveFromToTime(gameObject, transform.localPosition, positionStart, speedFrom, puzzleRoad.gameObject,"MoveFromFinish", false);
 	}
 
 }

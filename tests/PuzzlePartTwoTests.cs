@@ -151,6 +151,8 @@ public class PuzzlePartTwoTests
 		Player.Seconds(3.1f);
 		Assert.Equal("fail", Played[3]);
 		Player.Seconds(3.3f);
+		Assert.NotEqual(new Vector3(2, -2), p[2].transform.localPosition);
+		Player.Seconds(2);
 		Assert.Equal(new Vector3(2, -2), p[2].transform.localPosition);
 		Assert.False(p[0].highlight.enabled);
 
