@@ -38,7 +38,6 @@ public class BossFightTests
 			Type t = fi.FieldType == typeof(GameObject) ? typeof(Button) : fi.FieldType;
 			if (!typeof(Component).IsAssignableFrom(t)) continue;
 			GameObject g = Host.Make(fi.Name, ui.transform);
-			g.AddComponent<RectTransform>();
 			Component c = g.AddComponent(t);
 			fi.SetValue(ui, c is Button ? c.gameObject : (object)c);
 		}

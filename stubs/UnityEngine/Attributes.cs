@@ -1,4 +1,4 @@
-// Stand-in for the engine's inspector attributes (UnityEngine): Header, Range, Space, SerializeField.
+// Stand-in for the engine's attributes (UnityEngine): Header, Range, Space, SerializeField, RequireComponent.
 using System;
 
 namespace UnityEngine
@@ -14,4 +14,8 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public class SerializeField : Attribute { }
+
+	// AddComponent adds the required component first when the object lacks it.
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public class RequireComponent : Attribute { public readonly Type m_Type0; public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; } }
 }

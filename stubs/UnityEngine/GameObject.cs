@@ -97,6 +97,8 @@ namespace UnityEngine
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type)
 		{
+			foreach (RequireComponent q in type.GetCustomAttributes(typeof(RequireComponent), true))
+				if (GetComponent(q.m_Type0) == null) AddComponent(q.m_Type0);
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.go = this;
 			if (c is Transform && (!(c is RectTransform) || comps[0] is RectTransform)) return comps[0];

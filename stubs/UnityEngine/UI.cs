@@ -59,6 +59,7 @@ namespace UnityEngine.UI
 {
 	using UnityEngine.Events;
 
+	[RequireComponent(typeof(RectTransform))]
 	public class Graphic : MonoBehaviour
 	{
 		public Color color = Color.white;
