@@ -66,7 +66,6 @@ namespace TouchScript.Gestures
 			friendly.Add(gesture);
 			gesture.AddFriendlyGesture(this);
 		}
-		public bool IsFriendly(Gesture gesture) { return friendly.Contains(gesture); }
 
 		// A press began this frame on this object's collider or a child's.
 		protected bool PressedHere()

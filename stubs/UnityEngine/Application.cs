@@ -14,7 +14,6 @@ namespace UnityEngine
 		public static void OpenURL(string url) { Player.OpenedUrls.Add(url); Debug.Log("OpenURL " + url); }
 		public static void Quit() { Player.QuitCalled = true; Debug.Log("Quit"); }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static bool isEditor { get { return false; } }
 		public static NetworkReachability internetReachability { get { return Player.InternetReachability; } }
 		public static SystemLanguage systemLanguage { get { return Player.SystemLanguage; } }
 		public static string persistentDataPath { get { return Player.dataPath; } }

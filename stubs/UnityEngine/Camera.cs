@@ -49,6 +49,5 @@ namespace UnityEngine
 	{
 		public static int width { get { return Player.screenWidth; } }
 		public static int height { get { return Player.screenHeight; } }
-		public static float dpi { get { return 96; } }
 	}
 }

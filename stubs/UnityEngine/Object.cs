@@ -14,7 +14,6 @@ namespace UnityEngine
 		internal bool destroyed;
 		string objName = "";
 		public virtual string name { get { return objName; } set { objName = value; } }
-		public int GetInstanceID() { return id; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		public static bool operator ==(Object a, Object b)
@@ -34,7 +33,6 @@ namespace UnityEngine
 			if (t > 0) Player.timedDestroys.Add(new KeyValuePair<float, Object>(Time.time + t, obj));
 			else { Player.Enter(); if (!Player.pendingDestroys.Contains(obj)) Player.pendingDestroys.Add(obj); Player.Leave(); }
 		}
-		public static void DestroyImmediate(Object obj) { if (obj != null) obj.DestroyNow(); }
 		internal virtual void DestroyNow() { destroyed = true; }
 
 		public static void DontDestroyOnLoad(Object obj)

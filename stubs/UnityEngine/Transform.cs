@@ -83,8 +83,6 @@ namespace UnityEngine
 			p.kids.Remove(this);
 			p.kids.Insert(Mathf.Clamp(index, 0, p.kids.Count), this);
 		}
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 	}
 
 	public sealed class RectTransform : Transform

@@ -4,7 +4,6 @@ using System.Reflection;
 
 namespace UnityEngine.Events
 {
-	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
 
 	public abstract class UnityEventBase
@@ -18,8 +17,6 @@ namespace UnityEngine.Events
 			Object o = d.Target as Object;
 			calls.Add(o != null ? new Call { target = o, method = d.Method } : new Call { action = d });
 		}
-		protected void Remove(System.Delegate d) { calls.RemoveAll(c => c.action == d || c.target == d.Target as Object && c.method == d.Method); }
-		public void RemoveAllListeners() { calls.Clear(); }
 		protected void Fire(object[] args)
 		{
 			foreach (Call c in calls.ToArray())
@@ -28,17 +25,9 @@ namespace UnityEngine.Events
 		}
 	}
 
-	public class UnityEvent : UnityEventBase
-	{
-		public void AddListener(UnityAction call) { Add(call); }
-		public void RemoveListener(UnityAction call) { Remove(call); }
-		public void Invoke() { Fire(new object[0]); }
-	}
-
 	public class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) { Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { Remove(call); }
 		public void Invoke(T0 arg0) { Fire(new object[] { arg0 }); }
 	}
 }
@@ -88,8 +77,6 @@ namespace UnityEngine.UI
 
 	public class Button : Selectable
 	{
-		public class ButtonClickedEvent : UnityEvent { }
-		public ButtonClickedEvent onClick = new ButtonClickedEvent();
 	}
 
 	public class Slider : Selectable
