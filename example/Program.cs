@@ -1,7 +1,6 @@
 // The start: the host's part only, as the engine's player would do it with one small chapter scene.
 // It registers the scene list, builds the chapter's objects under an inactive root as the editor would,
 // activates it, runs frames, taps the task once it is in process, and stops when the chapter completes.
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 using TouchScript.Gestures;
@@ -21,11 +20,6 @@ static class Program
 		new GameObject("SceneManager").AddComponent<SceneManager>();
 	}
 
-	static void BuildNext()
-	{
-		Debug.Log("Chapter 2 is loaded");
-	}
-
 	static void BuildChapter()
 	{
 		GameObject root = new GameObject("Chapter 1");
@@ -42,7 +36,7 @@ static class Program
 		GameObject curtain = Make("Curtain", prefabs.transform);
 		Make("Screenshot Image", curtain.transform).AddComponent<Image>();
 		Make("Back Image", curtain.transform).AddComponent<Image>();
-		Make("Loading Text", curtain.transform).AddComponent<Text>().text = "Loading";
+		Make("Loading Text", curtain.transform).AddComponent<Text>();
 		sceneManager.AddComponent<SceneManager>().frameReceiver = curtain;
 		Sound sound = Make("Sound", r, "Sound").AddComponent<Sound>();
 		AudioClip tapClip = AudioClip.Create("tap", 4410, 1, 44100, false);
@@ -92,7 +86,7 @@ static class Program
 		Player.Reset();
 		Player.AddScene("empty", BuildEmpty);
 		Player.AddScene("Chapter 1", BuildChapter);
-		Player.AddScene("Chapter 2", BuildNext);
+		Player.AddScene("Chapter 2", () => { });
 		Player.Load("Chapter 1");
 
 		Tap door = GameObject.Find("Door").GetComponent<Tap>();
@@ -100,12 +94,10 @@ static class Program
 		{
 			if (door != null && door.GameplayStatus == Gameplay.Status.InProcess && !Player.PointerPressed)
 			{
-				Console.WriteLine("The player taps the door");
 				Player.PressAt(door.transform.position);
 				Player.Release();
 			}
 			Player.Frame();
 		}
-		Console.WriteLine("Loaded level: " + Application.loadedLevelName);
 	}
 }

@@ -77,6 +77,7 @@ namespace UnityEngine
 					return;
 				}
 				Application.loadedLevel = index; Application.loadedLevelName = scenes[index].Key;
+				Debug.Log("Loading scene " + index + " '" + scenes[index].Key + "'");
 				scenes[index].Value();
 			}
 			finally { Leave(); }
