@@ -26,23 +26,11 @@ namespace TouchScript.Layers
 {
 	public static class TouchLayer
 	{
-		// The object a touch at the pointer lands on: the topmost enabled Collider2D in front of the camera (smallest z, then higher sorting order, then the last created).
+		// The object a touch at the pointer lands on, as the engine's mouse messages find it.
 		public static Transform Hit()
 		{
-			Camera c = Camera.main;
-			Vector3 w = TouchManager.WorldPointer(0);
-			Transform hit = null;
-			float bz = 0;
-			int bo = 0;
-			foreach (Collider2D k in UnityEngine.Object.FindObjectsOfType<Collider2D>())
-			{
-				float z = k.transform.position.z;
-				if (!k.OverlapPoint(w) || c != null && z <= c.transform.position.z) continue;
-				SpriteRenderer r = k.GetComponent<SpriteRenderer>();
-				int o = r != null ? r.sortingOrder : 0;
-				if (hit == null || z < bz || z == bz && o >= bo) { hit = k.transform; bz = z; bo = o; }
-			}
-			return hit;
+			Collider2D k = Collider2D.Topmost(TouchManager.WorldPointer(0));
+			return k != null ? k.transform : null;
 		}
 	}
 }

@@ -21,6 +21,25 @@ namespace UnityEngine
 			Bounds b = bounds;
 			return point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y;
 		}
+
+		// What the pointer lands on (mouse messages, gestures): the topmost enabled collider at a world point in front of
+		// the main camera; smallest z, then the higher sorting order, then the last created.
+		internal static Collider2D Topmost(Vector2 point)
+		{
+			Camera cam = Camera.main;
+			Collider2D top = null;
+			float bz = 0;
+			int bo = 0;
+			foreach (Collider2D k in FindObjectsOfType<Collider2D>())
+			{
+				float z = k.transform.position.z;
+				if (!k.OverlapPoint(point) || cam != null && z <= cam.transform.position.z) continue;
+				SpriteRenderer r = k.GetComponent<SpriteRenderer>();
+				int o = r != null ? r.sortingOrder : 0;
+				if (top == null || z < bz || z == bz && o >= bo) { top = k; bz = z; bo = o; }
+			}
+			return top;
+		}
 	}
 
 	public class BoxCollider2D : Collider2D

@@ -166,18 +166,8 @@ namespace UnityEngine
 		{
 			Camera cam = Camera.main;
 			Vector3 w = cam != null ? cam.ScreenToWorldPoint(PointerPosition) : PointerPosition;
-			GameObject over = null;
-			float bz = 0;
-			int bo = 0;
-			foreach (GameObject g in objects)
-			{
-				if (!g.activeInHierarchy || !g.comps.OfType<Collider2D>().Any(c => c.OverlapPoint(w))) continue;
-				float z = g.transform.position.z;
-				if (cam != null && z <= cam.transform.position.z) continue;
-				SpriteRenderer r = g.GetComponent<SpriteRenderer>();
-				int o = r != null ? r.sortingOrder : 0;
-				if (over == null || z < bz || z == bz && o >= bo) { over = g; bz = z; bo = o; }
-			}
+			Collider2D top = Collider2D.Topmost(w);
+			GameObject over = top != null ? top.gameObject : null;
 			if (hover != over)
 			{
 				if (hover != null) Send(hover, "OnMouseExit", null);
