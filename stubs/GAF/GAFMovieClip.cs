@@ -5,9 +5,8 @@ namespace GAF.Core
 {
 	public class GAFSequence
 	{
-		public string name;
 		public uint startFrame, endFrame;
-		public GAFSequence(string name, uint startFrame, uint endFrame) { this.name = name; this.startFrame = startFrame; this.endFrame = endFrame; }
+		public GAFSequence(string name, uint startFrame, uint endFrame) { this.startFrame = startFrame; this.endFrame = endFrame; }
 	}
 
 	public class GAFMovieClip : MonoBehaviour

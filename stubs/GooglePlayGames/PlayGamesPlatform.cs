@@ -26,13 +26,12 @@ namespace GooglePlayGames
 		public static readonly Dictionary<string, double> Achievements = new Dictionary<string, double>();
 		// The game's achievements as set up on the service; the host fills it (stand-in record).
 		public static readonly List<IAchievementDescription> Descriptions = new List<IAchievementDescription>();
-		static PlayGamesClientConfiguration config;
-		static PlayGamesPlatform() { Player.OnReset += () => { Instance = null; config = null; DebugLogEnabled = false; Achievements.Clear(); Descriptions.Clear(); }; }
+		static PlayGamesPlatform() { Player.OnReset += () => { Instance = null; DebugLogEnabled = false; Achievements.Clear(); Descriptions.Clear(); }; }
 
 		readonly ILocalUser user = new LocalUser(true);
 		public ILocalUser localUser { get { return user; } }
 
-		public static void InitializeInstance(PlayGamesClientConfiguration configuration) { config = configuration; }
+		public static void InitializeInstance(PlayGamesClientConfiguration configuration) { }
 
 		public static PlayGamesPlatform Activate()
 		{

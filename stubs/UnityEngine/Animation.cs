@@ -1,6 +1,5 @@
 // Stand-in for the engine's Animator and Animation (UnityEngine): the state played is kept, nothing moves.
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -18,7 +17,6 @@ namespace UnityEngine
 
 	public class AnimationState
 	{
-		public string name;
 		public bool enabled;
 		public float weight, speed = 1, time;
 	}
@@ -31,12 +29,10 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (!states.TryGetValue(name, out AnimationState s)) states[name] = s = new AnimationState { name = name };
+				if (!states.TryGetValue(name, out AnimationState s)) states[name] = s = new AnimationState();
 				return s;
 			}
 		}
-
-		public bool isPlaying { get { return states.Values.Any(s => s.enabled); } }
 
 		// Starts the clip from its beginning and stops the others, as PlayMode.StopSameLayer does.
 		public bool Play(string animation)

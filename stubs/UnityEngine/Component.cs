@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -13,17 +12,12 @@ namespace UnityEngine
 		public Transform transform { get { return go.transform; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public bool CompareTag(string t) { return go.tag == t; }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(Type t) { return go.GetComponent(t); }
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
 		public void SendMessage(string methodName) { go.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
-		public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
 
 		internal override void DestroyNow()
 		{
@@ -74,15 +68,7 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return Run(routine, null); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			var e = Player.Call(this, methodName, value == null ? new object[0] : new[] { value }) as IEnumerator;
-			return e == null ? null : Run(e, methodName);
-		}
-
-		Coroutine Run(IEnumerator routine, string method)
+		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			if (routine == null) return null;
 			if (!go.activeInHierarchy)
@@ -90,7 +76,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine not started: game object '" + name + "' is inactive");
 				return null;
 			}
-			var c = new Coroutine { owner = this, root = routine, method = method };
+			var c = new Coroutine { owner = this };
 			c.stack.Push(routine);
 			Player.coroutines.Add(c);
 			Player.Enter();
@@ -99,15 +85,9 @@ namespace UnityEngine
 		}
 
 		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in Player.coroutines) if (c.owner == this && c.root == routine) c.done = true; }
-		public void StopCoroutine(string methodName) { foreach (Coroutine c in Player.coroutines) if (c.owner == this && c.method == methodName) c.done = true; }
 		public void StopAllCoroutines() { foreach (Coroutine c in Player.coroutines) if (c.owner == this) c.done = true; }
 
 		public void Invoke(string methodName, float time) { Player.invokes.Add(new Player.Invocation { b = this, name = methodName, at = Time.time + time }); }
-		public void CancelInvoke() { Player.invokes.RemoveAll(i => i.b == this); }
-		public void CancelInvoke(string methodName) { Player.invokes.RemoveAll(i => i.b == this && i.name == methodName); }
-		public bool IsInvoking() { return Player.invokes.Any(i => i.b == this); }
-		public bool IsInvoking(string methodName) { return Player.invokes.Any(i => i.b == this && i.name == methodName); }
 	}
 
 	public class YieldInstruction { }
@@ -121,8 +101,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal IEnumerator root;
-		internal string method;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal bool done;
 		internal object wait;

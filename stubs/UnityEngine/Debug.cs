@@ -7,10 +7,8 @@ namespace UnityEngine
 	{
 		static void Write(string line) { Console.WriteLine(line); Player.Log.Add(line); }
 		public static void Log(object message) { Write(message == null ? "Null" : message.ToString()); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Write("Warning: " + message); }
 		public static void LogError(object message) { Write("Error: " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 		public static void LogException(Exception exception) { Write("Exception: " + exception); }
 		public static void ClearDeveloperConsole() { }

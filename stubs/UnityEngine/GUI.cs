@@ -38,7 +38,7 @@ namespace UnityEngine
 		public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
 	}
 
-	public enum CursorMode { Auto, ForceSoftware }
+	public enum CursorMode { Auto }
 
 	public static class Cursor
 	{

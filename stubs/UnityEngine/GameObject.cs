@@ -13,7 +13,6 @@ namespace UnityEngine
 		internal readonly List<Component> comps = new List<Component>();
 		internal bool activeSelfField = true, keep;
 		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] components)
@@ -30,7 +29,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return activeSelfField; } internal set { activeSelfField = value; } }
 		public bool activeInHierarchy { get { return !destroyed && activeSelfField && (transform.p == null || transform.p.gameObject.activeInHierarchy); } }
-		public bool CompareTag(string t) { return tag == t; }
 
 		public void SetActive(bool value)
 		{
@@ -165,7 +163,6 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if (!Player.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None = 0, A = 97, S = 115 }
+	public enum KeyCode { A = 97, S = 115 }
 
 	public static class Input
 	{

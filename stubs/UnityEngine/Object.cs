@@ -26,12 +26,10 @@ namespace UnityEngine
 		public override bool Equals(object o) { return o is Object u ? this == u : o == null && destroyed; }
 		public override int GetHashCode() { return id; }
 
-		public static void Destroy(Object obj) { Destroy(obj, 0); }
-		public static void Destroy(Object obj, float t)
+		public static void Destroy(Object obj)
 		{
 			if (obj == null) return;
-			if (t > 0) Player.timedDestroys.Add(new KeyValuePair<float, Object>(Time.time + t, obj));
-			else { Player.Enter(); if (!Player.pendingDestroys.Contains(obj)) Player.pendingDestroys.Add(obj); Player.Leave(); }
+			Player.Enter(); if (!Player.pendingDestroys.Contains(obj)) Player.pendingDestroys.Add(obj); Player.Leave();
 		}
 		internal virtual void DestroyNow() { destroyed = true; }
 
@@ -89,7 +87,6 @@ namespace UnityEngine
 			var c = new GameObject(g.name);
 			c.activeSelf = false;
 			c.tag = g.tag;
-			c.layer = g.layer;
 			map[g] = c;
 			foreach (Component k in g.comps)
 			{

@@ -14,7 +14,6 @@ namespace UnityEngine
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Object> pendingDestroys = new List<Object>();
-		internal static readonly List<KeyValuePair<float, Object>> timedDestroys = new List<KeyValuePair<float, Object>>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
 		static readonly List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
@@ -43,7 +42,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject g in objects) { g.destroyed = true; foreach (Component c in g.comps) c.destroyed = true; }
-			objects.Clear(); pendingDestroys.Clear(); timedDestroys.Clear(); coroutines.Clear(); invokes.Clear(); scenes.Clear(); nextKeys.Clear();
+			objects.Clear(); pendingDestroys.Clear(); coroutines.Clear(); invokes.Clear(); scenes.Clear(); nextKeys.Clear();
 			depth = 0; inFrame = false; loadPending = false; load = null; hover = pressed = null;
 			Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = 0; Time.timeScale = 1; Time.frameCount = 0;
 			PointerPosition = Vector3.zero; PointerPressed = wasPressed = Input.down = Input.up = false; Input.keysUp.Clear();
@@ -61,7 +60,6 @@ namespace UnityEngine
 		}
 
 		public static void AddScene(string name, Action build) { scenes.Add(new KeyValuePair<string, Action>(name, build)); }
-		public static void Load(int index) { Load((object)index); }
 		public static void Load(string name) { Load((object)name); }
 		static void Load(object which)
 		{
@@ -129,7 +127,6 @@ namespace UnityEngine
 				}
 				Each("LateUpdate");
 				Each("OnGUI");
-				foreach (var t in timedDestroys.ToArray()) if (Time.time >= t.Key) { timedDestroys.Remove(t); Object.Destroy(t.Value); }
 			}
 			finally { depth--; inFrame = false; }
 			Flush();

@@ -30,14 +30,10 @@ namespace UnityEngine
 
 	public class LineRenderer : Renderer
 	{
-		public float startWidth = 1, endWidth = 1;
-		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+		public void SetWidth(float start, float end) { }
 	}
 
-	public class Shader : Object
-	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
-	}
+	public class Shader : Object { }
 
 	public class Material : Object
 	{

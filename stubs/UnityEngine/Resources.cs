@@ -10,7 +10,6 @@ namespace UnityEngine
 	{
 		readonly byte[] data;
 		public TextAsset(byte[] data) { this.data = data; }
-		public byte[] bytes { get { return data; } }
 		public string text { get { return Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); } }
 		public override string ToString() { return text; }
 	}

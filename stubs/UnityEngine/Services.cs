@@ -32,10 +32,8 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
-		// Placements shown (stand-in record).
-		public static readonly List<string> Shown = new List<string>();
 		public static bool isInitialized { get; private set; }
-		static Advertisement() { Player.OnReset += () => { Shown.Clear(); isInitialized = false; }; }
+		static Advertisement() { Player.OnReset += () => isInitialized = false; }
 
 		public static void Initialize(string gameId, bool testMode = false)
 		{
@@ -51,7 +49,6 @@ namespace UnityEngine.Advertisements
 			ShowResult r = ShowResult.Failed;
 			if (IsReady(placementId))
 			{
-				Shown.Add(placementId);
 				r = Player.AdResult;
 				Debug.Log("Ad shown: " + placementId + ", " + r);
 			}
@@ -63,9 +60,6 @@ namespace UnityEngine.Advertisements
 
 namespace UnityEngine.SceneManagement
 {
-	public static class SceneManager
-	{
-		public static void LoadScene(int sceneBuildIndex) { Application.LoadLevel(sceneBuildIndex); }
-		public static void LoadScene(string sceneName) { Application.LoadLevel(sceneName); }
-	}
+	// Only the namespace is used (a script's using directive); a namespace needs a type to exist.
+	public static class SceneManager { }
 }

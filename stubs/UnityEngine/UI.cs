@@ -38,10 +38,7 @@ namespace UnityEngine.EventSystems
 	public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
 	public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
 
-	public class PointerEventData
-	{
-		public Vector2 position;
-	}
+	public class PointerEventData { }
 }
 
 namespace UnityEngine.UI
@@ -83,11 +80,11 @@ namespace UnityEngine.UI
 	{
 		public class SliderEvent : UnityEvent<float> { }
 		public SliderEvent onValueChanged = new SliderEvent();
-		float min, max = 1, val;
+		const float min = 0;
+		float max = 1, val;
 
-		public float minValue { get { return min; } set { min = value; Set(val); } }
 		public float maxValue { get { return max; } set { max = value; Set(val); } }
-		// Kept between minValue and maxValue; a change is sent to onValueChanged, as the engine does.
+		// Kept between 0 (the engine's default minValue) and maxValue; a change is sent to onValueChanged, as the engine does.
 		public float value { get { return val; } set { Set(value); } }
 
 		void Set(float v)
