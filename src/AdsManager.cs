@@ -61,7 +61,7 @@ public class AdsManager : MonoBehaviour {
 
     public void SetAdsBlock()
     {
-        adBlockName = GetComponentInParent<ButtonScene>().name;
+        adBlockName = GetComponentsInParent<ButtonScene>(true)[0].name;
         bool adAddToList = DataHolder.adBlocksActiveList.Contains(adBlockName);
         if (adblockState == "active")
         {

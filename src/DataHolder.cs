@@ -13,15 +13,13 @@ public class DataHolder :MonoBehaviour {
 
 	void Awake()
 	{
-		// Runs before the duplicate check, so every copy that wakes overwrites these statics with
-		// its own inspector values.
-		isFreeVersion = IsFree;
-		openChaptersForDebuggingStatic = openChaptersForDebugging;
-
 		if (instanse != null){
 			Destroy (gameObject);
 		}
 		else{
+			// Only the holder that stays sets these statics.
+			isFreeVersion = IsFree;
+			openChaptersForDebuggingStatic = openChaptersForDebugging;
 			instanse = this;	
 			DontDestroyOnLoad(gameObject);
 		}
@@ -46,7 +44,7 @@ public class DataHolder :MonoBehaviour {
 	{
 		if (isFreeVersion == true)
 		{
-			GameObject go = GameObject.Find("Panel Chapters' Buttons");
+			GameObject go = FindObjectOfType<MainMenu>().panelChaptersButtons;
 			// Passing true includes inactive children, so hidden ad blocks are switched on too.
 			AdsManager[] arrAdsManager = go.GetComponentsInChildren<AdsManager>(true);
 			foreach (AdsManager eachAdBlock in arrAdsManager)

@@ -79,7 +79,7 @@ public class GameDirector : Gameplay
     {
         OnActComplete();
 		currentActIndex++;
-		if (playing)
+		if (playing && !isFastForward)
 		{
 			playNext = true;		
 		}

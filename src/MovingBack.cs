@@ -160,7 +160,7 @@ public class MovingBack : MonoBehaviour {
 						}
 						Destroy( back.gameObject );
 						destroyed = true;
-						if (count == 2) {
+						if (count == 1) {
 							isMove = false;
 						}
 						break;
@@ -177,6 +177,9 @@ public class MovingBack : MonoBehaviour {
 					}
 				}
 				++i;
+			}
+			if (state == State.FinishLeftEnd && 0f <= xSign * left.transform.localPosition.x) {
+				isMove = false;
 			}
 			if (indexFinish != -1) {
 				GameObject tmp = backs[indexFinish];

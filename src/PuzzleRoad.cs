@@ -114,7 +114,7 @@ public class PuzzleRoad : Gameplay {
 			for (int i = 0; i<indexCurrent; i ++){
 				selectedParts[i].ShowWrong();
 			}
-			indexCurrent = 0;
+			indexCurrent = int.MaxValue;
 		}
 	}
 	

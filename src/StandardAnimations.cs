@@ -41,17 +41,25 @@ public static class StandardAnimations {
 		}, null, callback, unscaled);
 	}
 
-	// to 110% and back in 0.1 seconds
+	// to 110% and back in 0.1 seconds; each call takes back only its own factor, so overlapping ones end at the rest scale
 	public static void DoScale(GameObject go) {
-		Vector3 scale = go.transform.localScale;
-		Run(go, 0.1f, t => go.transform.localScale = scale * (1f + 0.1f * (1f - Mathf.Abs(2f * t - 1f))), null, null, false);
+		float factor = 1f;
+		Run(go, 0.1f, t => {
+			float next = 1f + 0.1f * (1f - Mathf.Abs(2f * t - 1f));
+			go.transform.localScale = go.transform.localScale * (next / factor);
+			factor = next;
+		}, null, null, false);
 	}
 
-	// three shakes: start, right, left, start
+	// three shakes: start, right, left, start; each call takes back only its own offset, so overlapping ones end at the rest position
 	public static void DoVibration(GameObject go, string callback, bool unscaled = false) {
-		Vector3 position = go.transform.position;
 		Vector3 delta = new Vector3(0.1f, 0.01f);
-		Run(go, 0.12f, t => go.transform.position = position + delta * (Mathf.PingPong(12f * t + 1f, 2f) - 1f), null, callback, unscaled);
+		Vector3 offset = Vector3.zero;
+		Run(go, 0.12f, t => {
+			Vector3 next = delta * (Mathf.PingPong(12f * t + 1f, 2f) - 1f);
+			go.transform.position = go.transform.position + next - offset;
+			offset = next;
+		}, null, callback, unscaled);
 	}
 
 	public static void DoRotate(GameObject go, Vector3 angles, float time, string callback, bool unscaled) {
@@ -83,6 +91,11 @@ public static class StandardAnimations {
 	}
 
 	private static void Run(GameObject go, float time, Action<float> step, GameObject target, string callback, bool unscaled) {
+		// a hidden object runs no coroutine: it takes the end state at once
+		if (!go.activeInHierarchy) {
+			Finish(step, (target != null) ? target : go, callback);
+			return;
+		}
 		Runner runner = go.GetComponent<Runner>();
 		if (runner == null) {
 			runner = go.AddComponent<Runner>();
@@ -95,6 +108,10 @@ public static class StandardAnimations {
 			step(t);
 			yield return null;
 		}
+		Finish(step, target, callback);
+	}
+
+	private static void Finish(Action<float> step, GameObject target, string callback) {
 		step(1f);
 		if (!string.IsNullOrEmpty(callback)) {
 			target.SendMessage(callback);

@@ -245,7 +245,7 @@ public class MenuTests
 		PlayerPrefs.SetString("Button Scene 4", "inactive");
 		Open(true, 3);
 		Assert.Equal("10010000000000001", Locks());
-		m.OnButtonChapterClick();
+		m.OnButtonSettingsClick();
 		m.OnButtonClearSavesClick();
 		PopupDialog d = m.popupDialog;
 		Assert.Equal("Удалить всё сохранённое прохождение?|Да|Нет", string.Join("|", d.GetComponentsInChildren<Text>().Select(t => t.text)));
@@ -377,8 +377,12 @@ public class MenuTests
 	{
 		Host.Reset();
 		Open(true, 2);
-		Assert.True(DataHolder.isFreeVersion);
 		DataHolder first = dh;
+		// a chapter's own holder with the inspector's defaults
+		Host.Add<DataHolder>("DataHolder");
+		Player.Frame();
+		Assert.True(DataHolder.isFreeVersion);
+		Assert.Equal(2, DataHolder.openChaptersForDebuggingStatic);
 		Again();
 		Assert.Same(first, Object.FindObjectsOfType<DataHolder>().Single());
 		Assert.Same(first, DataHolder.instanse);

@@ -88,6 +88,7 @@ public class PuzzlePartTwoTests
 		Assert.Equal(Gameplay.Status.Complete, t[2].GameplayStatus);
 		Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 1), t[0].GetComponent<Renderer>().material.color);
 		Player.Seconds(1.1f);
+		for (int i = 0; i < 3; i++) Assert.True(new Vector3(2 * i - 2, 0) == t[i].transform.localPosition);
 		Done(m);
 	}
 
@@ -150,6 +151,8 @@ public class PuzzlePartTwoTests
 		Tap(p[2]);
 		Player.Seconds(3.1f);
 		Assert.Equal("fail", Played[3]);
+		// a tap while the parts go home is not taken
+		Tap(p[0]);
 		Player.Seconds(3.3f);
 		Assert.NotEqual(new Vector3(2, -2), p[2].transform.localPosition);
 		Player.Seconds(2);
@@ -202,6 +205,7 @@ public class PuzzlePartTwoTests
 		s.widthSin = 2;
 		s.speedSin = 1;
 		GameObject point = Host.Make("Point", s.transform);
+		Vector3 home = point.transform.localPosition = new Vector3(-1, 3.6f);
 		s.patternPoints = new[] { point };
 		SpriteRenderer line = (s.outlinesSin = new[] { Host.Add<SpriteRenderer>("Line", s.transform) })[0];
 		SpriteRenderer pat = (s.outlinesPattern = new[] { Host.Add<SpriteRenderer>("Pattern", s.transform) })[0];
@@ -224,7 +228,7 @@ public class PuzzlePartTwoTests
 		Assert.Equal(0.8f, src[1].volume, 2);
 		Player.Seconds(1);
 		Assert.Equal(1, pat.color.a);
-		Assert.NotEqual(Vector3.zero, point.transform.position);
+		Assert.InRange(Vector3.Distance(home, point.transform.position), 0f, 0.11f);
 		Turn(b, 90);
 		Assert.Equal(0, pat.color.a);
 		Turn(b, -90);
@@ -233,6 +237,7 @@ public class PuzzlePartTwoTests
 		Player.Seconds(1.9f);
 		Assert.False(src[1].isPlaying);
 		Assert.Equal(0, src[0].volume, 3);
+		Assert.True(home == point.transform.position);
 		Done(s);
 	}
 
@@ -244,6 +249,9 @@ public class PuzzlePartTwoTests
 		AudioClip[] k = u.soundsMusicalInstruments = new AudioClip[14];
 		for (int i = 0; i < 14; i++) k[i] = Clip("i" + i);
 		u.soundRelease = Clip("drop");
+		// the three-cell blocks' sprites, 128 pixels a cell: their colliders fit them
+		u.spr[6] = Sprite.Create(null, new Rect(0, 0, 384, 128), new Vector2(0.5f, 0.5f));
+		u.spr[8] = Sprite.Create(null, new Rect(0, 0, 128, 384), new Vector2(0.5f, 0.5f));
 		u.mainBlock = Block();
 		u.SBlock_1x2 = u.SBlock_1x3 = u.SBlock_2x1 = u.SBlock_3x1 = Block();
 		u.picturesNew = new[] { Host.Make("Picture", h.Root) };
@@ -288,9 +296,9 @@ public class PuzzlePartTwoTests
 		Assert.Equal(1, b[3].posx);
 		Assert.Equal(new[] { "i4", "drop" }, Played);
 		Assert.True(b[3].GetComponent<Animation>()["Drop"].enabled);
-		Slide(u, 5, 3, 3, 3);
+		Slide(u, 6, 3, 4, 3);
 		Assert.Equal(3, b[5].posx);
-		Slide(u, 6, 5, 6, 1);
+		Slide(u, 6, 4, 6, 0);
 		Assert.Equal(3, b[7].posy);
 		Slide(u, 4.4f, 4, 7.4f, 4);
 		Assert.Equal("win", Played[Played.Count - 1]);

@@ -418,6 +418,11 @@ public class SceneFlowTests
 	public void SceneManagerStartSignsIn()
 	{
 		Chapter(null, 0, "MainMenu-2");
+		Player.InternetReachability = NetworkReachability.NotReachable;
+		Player.Frame();
+		Assert.Contains("Authentication failed", Player.Log);
+		Assert.DoesNotContain(Player.Log, l => l.Contains("User ID"));
+		Chapter(null, 0, "MainMenu-2");
 		PlayGamesPlatform.Descriptions.Add(new Ach());
 		Player.Frame();
 		Assert.Contains(Player.Log, l => l.Contains("User ID: local"));
@@ -438,8 +443,8 @@ public class SceneFlowTests
 		}, 2);
 		Assert.Equal(new[] { true, true, true, true, false }, new Gameplay[] { t[0], d, t[2], t[3], t[1] }.Select(x => x.isFastForward));
 		Assert.Equal(S.InProcess, t[1].GameplayStatus);
-		// finish order: no act completes inside another's Play
-		Assert.Equal(new[] { "T-4", "T0", "T2", "Inner" }, Analytics.Events.Where(e => e.Key == "gameplay").Select(e => (string)e.Value["name"]));
+		// finish order: in fast-forward a completing act plays the next from inside its Play
+		Assert.Equal(new[] { "T-4", "Inner", "T2", "T0" }, Analytics.Events.Where(e => e.Key == "gameplay").Select(e => (string)e.Value["name"]));
 	}
 
 	[Fact]

@@ -229,6 +229,8 @@ public class StoryTests
 		Assert.Equal(0, p.buttons[0].GetComponent<Image>().color.a);
 		Assert.Equal(1, p.buttons[1].GetComponent<Image>().color.a);
 		q.SelectAnswer(0);
+		Assert.Equal(Vector3.zero, q.buttons[2].transform.localPosition);
+		Assert.DoesNotContain(Player.Log, l => l.StartsWith("Error:"));
 		Assert.Equal(1, Game.GetCurrentAct());
 		Assert.Empty(d.GetComponentsInChildren<DialogsPhrase>());
 		Clean();
@@ -295,8 +297,10 @@ public class StoryTests
 		string end = X(c);
 		Player.Frames(5);
 		Assert.Equal(end, X(c));
-		Assert.True(c.left.activeSelf);
-		Assert.Equal(c.left.transform.localPosition.x.ToString("0.0"), end);
+		// the left end stops where the centre stood, and the pieces right of it stay
+		float x = c.left.transform.localPosition.x;
+		Assert.InRange(x, 0f, 0.2f);
+		Assert.Equal(x.ToString("0.0") + " " + (x + 2).ToString("0.0"), end);
 		Clean();
 	}
 

@@ -76,14 +76,19 @@ public class TaskTests
 		t.isFeedbackOnEveryTap = true;
 		t.Play();
 		Tap(0);
+		Player.Frames(3);
+		Tap(0);
 		Player.Frame();
 		Assert.True(t.transform.localScale.x > 1);
-		Assert.Equal(2, Played("done"));
+		Assert.Equal(3, Played("done"));
 		Assert.Equal(S.InProcess, t.GameplayStatus);
+		// overlapping scales come back to where the first began
+		Player.Seconds(.2f);
+		Assert.True(Vector3.one == t.transform.localScale);
 		t.ResetState();
 		t.Play(null, null, true);
 		Assert.Equal(S.Complete, t.GameplayStatus);
-		Assert.Equal(2, Played("done"));
+		Assert.Equal(3, Played("done"));
 	}
 
 	[Fact]

@@ -1,4 +1,4 @@
-// Stand-in for the Google Play Games SDK (GooglePlayGames, GooglePlayGames.BasicApi): once activated, Social signs in the local player and keeps reported achievements in memory.
+// Stand-in for the Google Play Games SDK (GooglePlayGames, GooglePlayGames.BasicApi): once activated, Social signs in the local player while the device is online, and keeps reported achievements in memory.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -46,5 +46,14 @@ namespace UnityEngine
 	{
 		public Vector2 size = Vector2.one;
 		protected override Vector2 Size { get { return size; } }
+
+		// Added to an object that shows a sprite, the box takes the sprite's bounds, as the engine does.
+		internal void Fit()
+		{
+			SpriteRenderer r = GetComponent<SpriteRenderer>();
+			if (r == null || r.sprite == null) return;
+			size = r.sprite.bounds.size;
+			offset = r.sprite.bounds.center;
+		}
 	}
 }

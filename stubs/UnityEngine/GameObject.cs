@@ -112,6 +112,7 @@ namespace UnityEngine
 			}
 			comps.Add(c);
 			InitSerialized(c);
+			if (c is BoxCollider2D box) box.Fit();
 			if (c is Behaviour b && activeInHierarchy)
 			{
 				Player.Enter();
@@ -130,11 +131,13 @@ namespace UnityEngine
 			Tree(this, list);
 			return list.Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.comps.OfType<T>()).ToArray();
 		}
-		public T GetComponentInParent<T>()
+		public T GetComponentInParent<T>() { return GetComponentsInParent<T>().FirstOrDefault(); }
+		public T[] GetComponentsInParent<T>(bool includeInactive = false)
 		{
+			var list = new List<T>();
 			for (Transform t = transform; t != null; t = t.p)
-				if (t.gameObject.activeInHierarchy) { T c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
-			return default(T);
+				if (includeInactive || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.comps.OfType<T>());
+			return list.ToArray();
 		}
 
 		static IEnumerable<GameObject> Active()

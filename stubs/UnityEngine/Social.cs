@@ -1,4 +1,4 @@
-// Stand-in for the engine's Social API (UnityEngine, UnityEngine.SocialPlatforms): calls go to the active platform; with none activated sign-in fails.
+// Stand-in for the engine's Social API (UnityEngine, UnityEngine.SocialPlatforms): calls go to the active platform; with none activated, or with no internet, sign-in fails.
 using System;
 
 namespace UnityEngine.SocialPlatforms
@@ -30,7 +30,7 @@ namespace UnityEngine.SocialPlatforms
 		void ReportProgress(string achievementID, double progress, Action<bool> callback);
 	}
 
-	// The person on this device; signs in only where a sign-in service is there.
+	// The person on this device; signs in only where a sign-in service is there and the device is online.
 	internal class LocalUser : ILocalUser
 	{
 		readonly bool service;
@@ -42,9 +42,10 @@ namespace UnityEngine.SocialPlatforms
 
 		public void Authenticate(Action<bool> callback)
 		{
-			authenticated = service;
-			Debug.Log(service ? "Social: signed in as " + userName : "Social: no sign-in service");
-			if (callback != null) callback(service);
+			bool online = Application.internetReachability != NetworkReachability.NotReachable;
+			authenticated = service && online;
+			Debug.Log(authenticated ? "Social: signed in as " + userName : service ? "Social: sign-in failed, no internet" : "Social: no sign-in service");
+			if (callback != null) callback(authenticated);
 		}
 	}
 
