@@ -144,6 +144,9 @@ public class MenuTests
 		m.isDemo = true;
 		m.OnButtonChapterClick();
 		Assert.Equal("0001", Shown());
+		Game.SetCurrentScene(1);
+		Again();
+		Assert.True(On(m.buttonContinue) && On(m.buttonChapters));
 	}
 
 	[Fact]

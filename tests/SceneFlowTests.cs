@@ -135,16 +135,16 @@ public class SceneFlowTests
 				GameDirector d = Host.Add<GameDirector>("Inner", x.Root);
 				d.acts = new Object[] { t[0], t[1] };
 				d.isRepeated = repeat;
+				d.startIndex = 1;
 				f = Host.Add<ForkGameDirector>("Fork", x.Root);
 				f.ways = new Object[] { t[2], t[3] };
 				f.nextActWay = 1;
 				return new Object[] { d, f, t[4] };
 			});
-			Hit(t[0]);
 			Hit(t[1]);
 			if (repeat)
 			{
-				Assert.Equal(new[] { S.InProcess, S.NotStart }, St(t[0], f));
+				Assert.Equal(new[] { S.NotStart, S.InProcess, S.NotStart }, St(t[0], t[1], f));
 				continue;
 			}
 			Assert.Equal(new[] { S.NotStart, S.InProcess, S.NotStart }, St(t[2], t[3], t[4]));
@@ -177,7 +177,14 @@ public class SceneFlowTests
 	public void HelpShowsAFadingHelperOverGameplay()
 	{
 		Tap[] t = null;
-		Chapter(x => { t = new[] { T(x, -2), T(x, 2) }; t[0].GetComponent<BoxCollider2D>().size = new Vector2(2, 3); return t; });
+		Chapter(x =>
+		{
+			t = new[] { T(x, -2), T(x, 2) };
+			BoxCollider2D k = t[0].GetComponent<BoxCollider2D>();
+			k.size = new Vector2(2, 3);
+			k.offset = new Vector2(0.5f, -1);
+			return t;
+		});
 		Assert.True(h.PauseButton.HelpButton.interactable);
 		HelpButton b = h.PauseButton.HelpButton.gameObject.AddComponent<HelpButton>();
 		Player.Frame();
@@ -187,6 +194,7 @@ public class SceneFlowTests
 		Assert.Equal(new[] { 1, 0 }, t.Select(x => x.transform.childCount));
 		Transform helper = t[0].transform.GetChild(0);
 		Assert.Equal(new Vector3(2, 3, 1), helper.localScale);
+		Assert.Equal(V(0.5f, -1), helper.localPosition);
 		Assert.Equal(0.4f, helper.GetComponent<Renderer>().material.color.a, 1);
 		Player.Seconds(0.6f);
 		Assert.Equal(0, t[0].transform.childCount);
@@ -225,7 +233,8 @@ public class SceneFlowTests
 		GoalPan pan = Host.Add<SimplePanGesture>("Goal Pan", h.Root).gameObject.AddComponent<GoalPan>();
 		pan.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(8, 8);
 		pan.goal = g;
-		Host.Drag(up, low);
+		// a swipe longer than the goal's move clicks it once
+		Host.Drag(up, low, 40);
 		at(down);
 		Host.Drag(low, up);
 		at(down);
@@ -257,15 +266,18 @@ public class SceneFlowTests
 		int changes = 0;
 		gc.SizeChanged += () => changes++;
 		r.gameObject.SetActive(true);
-		foreach (int w in new[] { 1024, 1280 })
+		int[] width = { 1024, 1280, 600 }, height = { 768, 800, 800 };
+		float[] size = { 7.625f, 6.75f, 10.167f };
+		for (int i = 0; i < 3; i++)
 		{
-			Player.SetScreen(w, 768 + (w - 1024) / 8);
+			Player.SetScreen(width[i], height[i]);
 			Player.Frames(3);
-			bool wide = w > 1024;
-			Assert.Equal(wide ? 6.75f : 7.625f, cam.orthographicSize, 3);
+			bool wide = i == 1;
+			Assert.Equal(size[i], cam.orthographicSize, 3);
 			Assert.Equal(5, cam.transform.position.y + cam.orthographicSize, 3);
-			Assert.Equal((wide, wide ? 2 : 1), (o[3].activeSelf, changes));
-			Assert.Equal(wide ? new Vector2(41, -135) : new Vector2(135, -563.5f), o[1].GetComponent<RectTransform>().anchoredPosition);
+			Assert.Equal((wide, i + 1), (o[3].activeSelf, changes));
+			Assert.Equal(wide ? "(41.5, -39.5) (41.0, -135.0) (41.5, -39.5)" : "(38.0, -563.5) (135.0, -563.5) (38.0, -563.5)",
+				string.Join(" ", o.Take(3).Select(g => g.GetComponent<RectTransform>().anchoredPosition)));
 		}
 	}
 

@@ -42,7 +42,7 @@ public class UtilityTests
 	{
 		Assert.Equal(new Color(0.1f, 0.2f, 0.3f, 0.5f), new Color(0.1f, 0.2f, 0.3f, 1f).GetColor(0.5f));
 		StringBuilder b = new StringBuilder("abc");
-		Assert.Same(b, b.Clear());
+		Assert.Same(b, StringBuilderExtension.Clear(b));
 		Assert.Equal("", b.ToString());
 	}
 
