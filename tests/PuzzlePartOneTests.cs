@@ -246,6 +246,7 @@ public class PuzzlePartOneTests
 		{
 			l = Host.Add<PuzzleLock>("Lock", H.Root);
 			l.soundTap = C("click");
+			l.encore = Host.Cutscene("Say", new CutsceneDesc.Stage { Tag = "Monolog", Function = "Say", TextID = 1003, Delay = 1f });
 			l.pieces = new PuzzleLock.Piece[2];
 			l.decor = new Obj[2];
 			for (int i = 0; i < 2; i++)
@@ -282,6 +283,9 @@ public class PuzzlePartOneTests
 
 		Host.Tap(P(l.pieces[1].spriteRenderer));
 		Player.Seconds(1.1f);
+		// the lock vanishes only once its encore has played
+		Assert.Equal(Gameplay.Status.InProcess, l.GameplayStatus);
+		Player.Seconds(1);
 		Done(l, 1);
 	}
 

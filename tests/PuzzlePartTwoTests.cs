@@ -149,8 +149,10 @@ public class PuzzlePartTwoTests
 		Assert.Single(Played);
 		Tap(p[1]);
 		Tap(p[2]);
-		Player.Seconds(3.1f);
+		Player.Seconds(3.05f);
 		Assert.Equal("fail", Played[3]);
+		// the wrong parts shake before they go home
+		Assert.Equal(2.1f, p[2].transform.localPosition.x, 3);
 		// a tap while the parts go home is not taken
 		Tap(p[0]);
 		Player.Seconds(3.3f);
@@ -162,8 +164,9 @@ public class PuzzlePartTwoTests
 		Tap(p[1]);
 		Tap(p[2]);
 		Tap(p[0]);
-		Player.Seconds(3.1f);
+		Player.Seconds(3.05f);
 		Assert.Equal("win", Played[7]);
+		Assert.True(p[1].transform.localScale.x > 1.01f);
 		Assert.Equal(to[0].transform.localPosition, p[1].transform.localPosition);
 		Assert.False(h.Goal.IsBlock());
 		Assert.True(r.gameObject.activeSelf);
@@ -196,8 +199,8 @@ public class PuzzlePartTwoTests
 	public void SongIsSolvedByHoldingBothSlidersRight()
 	{
 		PuzzleSong s = Add<PuzzleSong>("Song");
-		Game.SetVolumeMusic(0.8f);
-		Game.SetVolumeSound(0.6f);
+		Game.SetVolumeMusic(0.6f);
+		Game.SetVolumeSound(0.8f);
 		s.song1 = Clip("song1");
 		s.song2 = Clip("song2");
 		SpineSlider a = s.slider11 = Slider(s.transform, -3), b = s.slider12 = Slider(s.transform, 3);

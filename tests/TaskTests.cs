@@ -137,47 +137,48 @@ public class TaskTests
 	[Fact]
 	public void TapsGiveTheTasksFeedbackOneAtATime()
 	{
-		Mover t = Obj<Mover>("Task", 0);
+		Mover t = Obj<Mover>("Task", -3);
 		t.target = Obj<BoxCollider2D>("Target", 3).gameObject;
+		GameObject f = t.feedbackObject = Host.Make("Feedback", H.Root);
 		Go(t.gameObject);
 		GameObject arrow = ArrowAnimator.Instance.arrow;
 		t.feedbackMode = Gameplay.FeedbackMode.Lightning;
-		Tap(0);
+		Tap(-3);
 		Assert.Equal(1, t.transform.childCount);
 		Player.Seconds(1);
 		Assert.Equal(0, t.transform.childCount);
 
 		t.feedbackMode = Gameplay.FeedbackMode.Scale;
-		Tap(0);
+		Tap(-3);
 		Player.Frame();
-		Assert.True(t.transform.localScale.x > 1.01f);
-		Tap(0);
+		Assert.True(f.transform.localScale.x > 1.01f);
+		Tap(-3);
 		Player.Seconds(.3f);
-		Assert.Equal(Vector3.one, t.transform.localScale);
+		Assert.Equal(Vector3.one, f.transform.localScale);
 
 		t.feedbackMode = Gameplay.FeedbackMode.Vibration;
-		Tap(0);
+		Tap(-3);
 		Player.Frame();
-		Assert.NotEqual(Vector3.zero, t.transform.position);
+		Assert.NotEqual(Vector3.zero, f.transform.position);
 		Assert.False(arrow.activeSelf);
 		Player.Seconds(.3f);
-		Assert.Equal(Vector3.zero, t.transform.position);
+		Assert.Equal(Vector3.zero, f.transform.position);
 
 		t.feedbackMode = Gameplay.FeedbackMode.Arrow;
-		Tap(0);
+		Tap(-3);
 		Player.Frame();
 		Assert.True(arrow.activeSelf);
-		Assert.InRange(arrow.transform.position.x, 0.01f, 2.99f);
-		Assert.Equal(Vector3.zero, t.transform.position);
+		Assert.InRange(arrow.transform.position.x, -2.99f, -2f);
+		Assert.Equal(Vector3.zero, f.transform.position);
 		Player.Seconds(.6f);
 		Assert.False(arrow.activeSelf);
 		Assert.Equal(new Vector3(3, 0), arrow.transform.position);
 
 		t.feedbackMode = Gameplay.FeedbackMode.VibrationAndArrow;
-		Tap(0);
+		Tap(-3);
 		Player.Frame();
 		Assert.True(arrow.activeSelf);
-		Assert.NotEqual(Vector3.zero, t.transform.position);
+		Assert.NotEqual(Vector3.zero, f.transform.position);
 	}
 
 	[Fact]
@@ -318,6 +319,17 @@ public class TaskTests
 		Turn(300);
 		Assert.Equal(S.InProcess, t.GameplayStatus);
 		Turn(90);
+		Assert.Equal(S.Complete, t.GameplayStatus);
+		Player.Release();
+		// a negative target wants a counterclockwise turn past it
+		t.angleTarget = -90;
+		t.ResetState();
+		t.Play();
+		Grab();
+		Turn(105);
+		Turn(-180);
+		Assert.Equal(S.InProcess, t.GameplayStatus);
+		Turn(-30);
 		Assert.Equal(S.Complete, t.GameplayStatus);
 	}
 
