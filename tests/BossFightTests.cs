@@ -16,6 +16,7 @@ public class BossFightTests
 	static Button[] btn;
 
 	// The fight act under a SceneController (a GameDirector) whose next act is the fork (ways: win, lose).
+	// Feste's and Lyn-Ryne's animations take 1 s, the others' 0.5 s, so a turn has to wait for both players.
 	static T Build<T>(bool fastForward = false) where T : MonoBehaviour
 	{
 		Host.Reset();
@@ -27,7 +28,7 @@ public class BossFightTests
 		{
 			string n = fi.Name, l = n.ToLower(), tag = l.Contains("feste") ? "Feste" : l.Contains("lazy") ? "Lazy" : l.Contains("lyn") ? "LynRyne" : "Madlen";
 			if (fi.FieldType == typeof(CutsceneDesc))
-				fi.SetValue(f, Host.Cutscene(n, new CutsceneDesc.Stage { Tag = tag, Function = "Anim", String = n, Delay = l.Contains("idle") || l.StartsWith("madlensummon") ? 0 : 1 }));
+				fi.SetValue(f, Host.Cutscene(n, new CutsceneDesc.Stage { Tag = tag, Function = "Anim", String = n, Delay = l.Contains("idle") || l.StartsWith("madlensummon") ? 0 : tag == "Feste" || tag == "LynRyne" ? 1 : 0.5f }));
 			else if (n.StartsWith("Obj"))
 				fi.SetValue(f, Host.Add<Animator>(tag, h.Root, tag).gameObject.AddComponent<Character>().gameObject);
 		}
@@ -84,6 +85,9 @@ public class BossFightTests
 
 	static string Hud() { return string.Join("|", typeof(BossFightUI).GetFields().Select(fi => fi.GetValue(ui)).OfType<Text>().Select(t => t.text)) + "|" + string.Concat(btn.Select(b => b.interactable ? 1 : 0)); }
 
+	// The fighter's own health, which the bar would clamp to its maximum.
+	static int Health(string field) { object f = fight.GetComponent<IAct>(); return (int)f.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f); }
+
 	static string Side(int n) { return n == 1 ? ui.Fighter1Status.text + "|" + ui.Fighter1HealthText.text : ui.Fighter2Status.text + "|" + ui.Fighter2HealthText.text; }
 
 	static string Anim(string tag) { return GameObject.FindWithTag(tag).GetComponent<Animator>().stateName; }
@@ -127,7 +131,7 @@ public class BossFightTests
 		Assert.Equal("1.0 -8,12", Look(ui.Fighter2Status));
 		Player.Seconds(1.5f);
 		Assert.Equal("0.3 20,30", Look(ui.Fighter1Status));
-		Fight("1");
+		Assert.Equal(92, Fight("1"));
 		Assert.Equal("0.8 0,0", Look(ui.Fighter1Status));
 		Fight(() => 2);
 		Ended(1);
@@ -153,7 +157,7 @@ public class BossFightTests
 		ui.ButtonPressed(4);
 		Assert.Equal("Heal +1|10/10 -1|49/50", Side(1) + " " + Side(2));
 		Assert.Equal("festeTurns lazyTakeDamage", Anim("Feste") + " " + Anim("Lazy"));
-		Wait();
+		Assert.Equal(94, Wait());
 		Assert.Equal("Run\nDamage: 1, health: +2", ui.Button2Text.text);
 		Fight(() => 4);
 		Ended(1);
@@ -197,6 +201,7 @@ public class BossFightTests
 		Assert.Equal(bars, Side(1) + Side(2));
 		ui.ButtonPressed(4);
 		Assert.Equal("+5|10/10", Side(1));
+		Assert.Equal(10, Health("FesteHealth"));
 	}
 
 	[Fact]
@@ -206,15 +211,18 @@ public class BossFightTests
 		ui.ButtonPressed(1);
 		Assert.Equal("Max health +3|10/13", Side(1));
 		Wait();
-		Fight("414");
+		Fight("442");
 		Assert.Equal("lazyFakeDeath", Anim("Lazy"));
-		ui.ButtonPressed(1);
+		ui.ButtonPressed(4);
 		Assert.Equal("No effect!|46/50", Side(2));
 		Wait();
-		Fight("4");
+		Fight("2");
 		Assert.Equal("1.8", GameObject.FindWithTag("Lazy").transform.localScale.y.ToString("0.0"));
-		Fight("1414");
+		Fight("4242");
 		Assert.Equal("Text 'Fighter1Status' shows: -3", Player.Log[Player.Log.LastIndexOf("Animator 'Lazy' plays lazyPuppyEye") + 1]);
+		Assert.Equal(10, Health("FesteHealth"));
+		Fight("34");
+		Assert.Equal(50, Health("LazyHealth"));
 	}
 
 	[Fact]
@@ -233,10 +241,17 @@ public class BossFightTests
 		Wait();
 		Fight("1");
 		Assert.Contains("Text 'Fighter2HealthText' shows: 18/23", Player.Log);
-		Fight("3134");
+		Assert.Equal(94, Fight("313"));
+		Fight("4");
 		Assert.Equal("Rock the baby\nDamage: 4", ui.Button1Text.text);
 		ui.ButtonPressed(1);
 		Assert.Equal("-4|19/26", Side(2));
+		Wait();
+		Fight("431");
+		Assert.Equal("|25/29", Side(2));
+		Fight("43");
+		ui.ButtonPressed(4);
+		Assert.True(ui.Button4.activeSelf);
 	}
 
 	[Fact]
@@ -244,6 +259,8 @@ public class BossFightTests
 	{
 		Again(Build<BossFight1>());
 		Again(Build<BossFight2>());
+		Fight("4");
+		Assert.Equal("Run\nDamage: 1, health: +2", ui.Button2Text.text);
 		Again(Build<BossFight3>());
 	}
 
