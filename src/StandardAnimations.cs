@@ -2,13 +2,21 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using System.Collections;
+using System.Collections.Generic;
 
 /// <summary>
 /// Animations run on the animated object. When one ends, the callback is sent to the given object (else the animated one).
 /// </summary>
 public static class StandardAnimations {
-	// host of the coroutines, added to the animated object
-	private class Runner : MonoBehaviour {}
+	// host of the coroutines, added to the animated object; hiding it stops them, and its shake with them
+	private class Runner : MonoBehaviour {
+		void OnDisable() {
+			shaking.Remove(gameObject);
+		}
+	}
+
+	// objects that shake now: a call on one of them starts no second shake
+	private static readonly HashSet<GameObject> shaking = new HashSet<GameObject>();
 
 	public static void DoAppearance(GameObject go, float time, string callback = null, bool unscaled = false) {
 		Renderer[] renderers = go.GetComponentsInChildren<Renderer>();
@@ -51,14 +59,20 @@ public static class StandardAnimations {
 		}, null, null, false);
 	}
 
-	// three shakes: start, right, left, start; each call takes back only its own offset, so overlapping ones end at the rest position
+	// three shakes: start, right, left, start; a call on a shaking object starts none, so calls on every frame give one shake after another
 	public static void DoVibration(GameObject go, string callback, bool unscaled = false) {
+		if (!shaking.Add(go)) {
+			return;
+		}
 		Vector3 delta = new Vector3(0.1f, 0.01f);
 		Vector3 offset = Vector3.zero;
 		Run(go, 0.12f, t => {
 			Vector3 next = delta * (Mathf.PingPong(12f * t + 1f, 2f) - 1f);
 			go.transform.position = go.transform.position + next - offset;
 			offset = next;
+			if (t >= 1f) {
+				shaking.Remove(go);
+			}
 		}, null, callback, unscaled);
 	}
 
