@@ -233,17 +233,14 @@ public class PuzzlePartTwoTests
 		Assert.Equal(1, pat.color.a);
 		Assert.InRange(Vector3.Distance(home, point.transform.position), 0f, 0.11f);
 		// one shake after another: over the frames of one 0.12 s shake the point leaves home, never far
-		float far = 0;
-		for (int i = 0; i < 8; i++) { Player.Frame(); far = Mathf.Max(far, Vector3.Distance(home, point.transform.position)); }
-		Assert.InRange(far, 0.05f, 0.11f);
+		float Farthest() { float far = 0; for (int i = 0; i < 8; i++) { Player.Frame(); far = Mathf.Max(far, Vector3.Distance(home, point.transform.position)); } return far; }
+		Assert.InRange(Farthest(), 0.05f, 0.11f);
 		// hidden while a new shake stands at its start, then shown: the point shakes on
 		Vector3 before = Vector3.one;
 		for (int i = 0; i < 20 && (before != home || point.transform.position != home); i++) { before = point.transform.position; Player.Frame(); }
 		s.gameObject.SetActive(false);
 		s.gameObject.SetActive(true);
-		far = 0;
-		for (int i = 0; i < 8; i++) { Player.Frame(); far = Mathf.Max(far, Vector3.Distance(home, point.transform.position)); }
-		Assert.InRange(far, 0.05f, 0.11f);
+		Assert.InRange(Farthest(), 0.05f, 0.11f);
 		Turn(b, 90);
 		Assert.Equal(0, pat.color.a);
 		Turn(b, -90);
