@@ -224,11 +224,13 @@ public class PuzzleSong : Gameplay
     {
         float time = 1;
         float t = 0;
+        float startVolume1 = source1.volume;
+        float startVolume2 = source2.volume;
 
         while (t < 1)
         {
-            source1.volume = Mathf.Lerp(maxVolume, 0f, t);
-            source2.volume = Mathf.Lerp(maxVolume, 0f, t);
+            source1.volume = Mathf.Lerp(startVolume1, 0f, t);
+            source2.volume = Mathf.Lerp(startVolume2, 0f, t);
 
             yield return null;
 

@@ -92,7 +92,7 @@ public class PuzzlesGameplay : NecessaryGameplay {
 		while (0 < t) {
 			for (int i = 0, count = renderers.Length; i < count; ++i) {
 				Renderer r = renderers[i];
-				r.enabled = false;
+				r.enabled = true;
 				r.material.color = new Color(r.material.color.r, r.material.color.g, r.material.color.b, Mathf.Lerp(0.0f, 1.0f, t));
 			}
 

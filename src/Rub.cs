@@ -103,6 +103,7 @@ public class Rub : Gameplay {
 		float sin = Mathf.Sin(angle * Mathf.Deg2Rad);
 		float distance = sin * Vector2.Distance (a, c);
 
-		return distance < Mathf.Sqrt (Mathf.Pow (size.x, 2) + Mathf.Pow (size.y, 2)) / 2f;
+		return angle <= 90f && Vector2.Angle (c - b, a - b) <= 90f &&
+			distance < Mathf.Sqrt (Mathf.Pow (size.x, 2) + Mathf.Pow (size.y, 2)) / 2f;
 	}
 }

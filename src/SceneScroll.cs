@@ -19,6 +19,7 @@ public class SceneScroll : MonoBehaviour
 	{		
 		if (isEnabled) 
 		{
+			GetComponent<SimplePanGesture>().Panned -= pannedHandler;
 			GetComponent<SimplePanGesture>().Panned += pannedHandler;
 			
 			BoxCollider2D cameraCollider = GameObject.Find("Main Camera").GetComponent<BoxCollider2D>();

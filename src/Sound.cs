@@ -46,7 +46,7 @@ public class Sound : MonoBehaviour
             if (volume < 0.01f) volume = 1f;
             Play(clip, volume);
             if (args.Notify == true)
-                Invoke("Notify", clip.length);
+                Invoke("Notify", (clip != null) ? clip.length : 0f);
         }
     }
     public void Play(AudioClip clip, float volumeMultiply = 1f)

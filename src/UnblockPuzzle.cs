@@ -570,7 +570,7 @@ public class UnblockPuzzle : Gameplay
 		}
 
 		if (mousedown && picked == 1) {
-			if ((int)(Mathf.Ceil(mousepos.x / width)) == 0 || (int)(Mathf.Ceil(mousepos.x / width)) == game_width + 1 || (int)(Mathf.Ceil(mousepos.y / height)) == 0 || (int)(Mathf.Ceil(mousepos.y / height)) == game_height + 1) {
+			if ((int)(Mathf.Ceil(mousepos.x / width)) <= 0 || (int)(Mathf.Ceil(mousepos.x / width)) >= game_width + 1 || (int)(Mathf.Ceil(mousepos.y / height)) <= 0 || (int)(Mathf.Ceil(mousepos.y / height)) >= game_height + 1) {
 				picked = 0;
 				mousedown = false;
 				Clean ();

@@ -341,5 +341,12 @@ public class PuzzlePartTwoTests
 		Assert.Equal(3, u.map[1, 3]);
 		Assert.Equal(2, u.map[1, 6]);
 		Assert.Equal(1, b[1].GetComponent<Renderer>().sortingOrder);
+		// a fast move lands two cells past the border in one frame
+		Player.PressAt(Cell(u, 2, 1));
+		Player.MoveTo(Cell(u, -1, 1));
+		Player.Release();
+		Assert.DoesNotContain(Player.Log, l => l.StartsWith("Exception:"));
+		Assert.Equal(3, u.map[3, 1]);
+		Assert.Equal("drop", Played[Played.Count - 1]);
 	}
 }

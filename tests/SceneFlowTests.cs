@@ -457,6 +457,17 @@ public class SceneFlowTests
 		Assert.Equal(S.InProcess, t[1].GameplayStatus);
 		// finish order: in fast-forward a completing act plays the next from inside its Play
 		Assert.Equal(new[] { "T-4", "Inner", "T2", "T0" }, Analytics.Events.Where(e => e.Key == "gameplay").Select(e => (string)e.Value["name"]));
+
+		// a director that skips all its own acts outside fast-forward still completes
+		Chapter(x =>
+		{
+			t = new[] { T(x, -2), T(x, 0), T(x, 2) };
+			d = Host.Add<GameDirector>("Inner", x.Root);
+			d.acts = new Object[] { t[0], t[1] };
+			d.skipCount = 2;
+			return new Object[] { d, t[2] };
+		});
+		Assert.Equal(new[] { S.Complete, S.InProcess }, St(d, t[2]));
 	}
 
 	[Fact]
