@@ -39,7 +39,7 @@ public class UnblockPuzzle : Gameplay
 	public GameObject floor;
 	public GameObject door;
 	public GameObject window;
-	private GameObject obj;  // переменная для проигрывания наборов блоков
+	private GameObject blockPrototype;  // переменная для проигрывания наборов блоков
 
 	public bool mousedown; // взят ли блок (передаётся в блок)
 	private int actx; // позиция x якоря 
@@ -190,88 +190,88 @@ public class UnblockPuzzle : Gameplay
 		gameObject.SetActive(false);
 	}
 
-	void NewBlock(int a, // дефолтная позиция по x
-	              int b, // дефолтная позиция по y
-	              int c, // плотность
-	              int d, // ориентация
+	void NewBlock(int x, // дефолтная позиция по x
+	              int y, // дефолтная позиция по y
+	              int length, // плотность
+	              int orientation, // ориентация
 	              int spr_id,
-	              int e = 0) // main block, if yes - 1, if no - 0
+	              int isMain = 0) // main block, if yes - 1, if no - 0
 	{
-		SBlock_pos[id, 0] = a;
-		SBlock_pos[id, 1] = b;
+		SBlock_pos[id, 0] = x;
+		SBlock_pos[id, 1] = y;
 
-		if (d == 1)
+		if (orientation == 1)
 		{
-			if (c == 2)
+			if (length == 2)
 			{
 				SBlock_pic[id, 0] = -width + width * SBlock_pos[id, 0];
 				SBlock_pic[id, 1] = -1.5f * height + height * SBlock_pos[id, 1];
 
-				obj = SBlock_1x2;
-				map[a, b] = 3;
-				map[a, b - 1] = 3;
+				blockPrototype = SBlock_1x2;
+				map[x, y] = 3;
+				map[x, y - 1] = 3;
 			}
-			if (c == 3)
+			if (length == 3)
 			{
 				SBlock_pic[id, 0] = -width + width * SBlock_pos[id, 0];
 				SBlock_pic[id, 1] = -2f * height + height * SBlock_pos[id, 1];
 
-				obj = SBlock_1x3;
-				map[a, b] = 3;
-				map[a, b - 1] = 3;
-				map[a, b - 2] = 3;
+				blockPrototype = SBlock_1x3;
+				map[x, y] = 3;
+				map[x, y - 1] = 3;
+				map[x, y - 2] = 3;
 			}
 		}
 
-		if (d == 0)
+		if (orientation == 0)
 		{
-			if (c == 2)
+			if (length == 2)
 			{
 				SBlock_pic[id, 0] = -width + width * SBlock_pos[id, 0] + width / 2;
 				SBlock_pic[id, 1] = -height + height * SBlock_pos[id, 1];
 
-				obj = SBlock_2x1;
-				map[a, b] = 3;
-				map[a + 1, b] = 3;
+				blockPrototype = SBlock_2x1;
+				map[x, y] = 3;
+				map[x + 1, y] = 3;
 			}
-			if (c == 3)
+			if (length == 3)
 			{
 				SBlock_pic[id, 0] = width * SBlock_pos[id, 0];
 				SBlock_pic[id, 1] = -height + height * SBlock_pos[id, 1];
 
-				obj = SBlock_3x1;
-				map[a, b] = 3;
-				map[a + 1, b] = 3;
-				map[a + 2, b] = 3;
+				blockPrototype = SBlock_3x1;
+				map[x, y] = 3;
+				map[x + 1, y] = 3;
+				map[x + 2, y] = 3;
 			}
 		}
 
-		if (e != 0)
+		if (isMain != 0)
 		{
-			obj = mainBlock;
+			blockPrototype = mainBlock;
 		}
 
-        SBlock_obj[id] = Instantiate(obj, new Vector2(SBlock_pic[id, 0], SBlock_pic[id, 1]), Quaternion.identity) as GameObject; // экземлярноо наложение блока
+        SBlock_obj[id] = Instantiate(blockPrototype, new Vector2(SBlock_pic[id, 0], SBlock_pic[id, 1]), Quaternion.identity) as GameObject; // экземлярноо наложение блока
 		SBlock_obj[id].transform.parent = transform;
 
         SBlock_obj[id].GetComponent<UnblockPuzzleBlock>().generate = this; // обращение к внешнему скрипту
-		SBlock_obj[id].GetComponent<UnblockPuzzleBlock>().posx = a; // штраф доп позиция по x
-		SBlock_obj[id].GetComponent<UnblockPuzzleBlock>().posy = b; // штраф доп позиция по y
+		SBlock_obj[id].GetComponent<UnblockPuzzleBlock>().posx = x; // штраф доп позиция по x
+		SBlock_obj[id].GetComponent<UnblockPuzzleBlock>().posy = y; // штраф доп позиция по y
 	    SBlock_obj[id].GetComponent<UnblockPuzzleBlock>().soundTake = soundsMusicalInstruments[id];
 
-		if (e != 0)
+		if (isMain != 0)
 		{
             SBlock_obj[id].GetComponent<UnblockPuzzleBlock>().main = true;
 		}
 
-		if (e == 0)
+		if (isMain == 0)
 		{
 			SBlock_obj[id].GetComponent<SpriteRenderer>().sprite = spr[spr_id];
 		}
 
         SBlock_obj[id].GetComponent<UnblockPuzzleBlock>().mainID = id;
-        SBlock_obj[id].GetComponent<UnblockPuzzleBlock>().count = c;
-        SBlock_obj[id].GetComponent<UnblockPuzzleBlock>().orient = d;
+        SBlock_obj[id].GetComponent<UnblockPuzzleBlock>().count = length;
+        SBlock_obj[id].GetComponent<UnblockPuzzleBlock>().orient = orientation;
 
         SBlock_obj[id].AddComponent<BoxCollider2D>();
 
@@ -473,81 +473,81 @@ public class UnblockPuzzle : Gameplay
 		}
 	}
 
-	public void MoveFake(int a, int b)
+	public void MoveFake(int x, int y)
 	{
 		if (orient == 1)
 		{
 			// при движении союзника сталкиваемся с неуязвимой чушью с проверкой верхушек
-			a = SBlock_obj[pickedid].GetComponent<UnblockPuzzleBlock>().posx;
+			x = SBlock_obj[pickedid].GetComponent<UnblockPuzzleBlock>().posx;
 
-			if (count == 2 && map[a, b - 1] == 2 && map[a, b] == 2 && pick_block == 0 && move_map[a, b] == 1 && move_map[a, b - 1] == 1)
+			if (count == 2 && map[x, y - 1] == 2 && map[x, y] == 2 && pick_block == 0 && move_map[x, y] == 1 && move_map[x, y - 1] == 1)
 			{
-				SBlock_obj[pickedid].GetComponent<UnblockPuzzleBlock>().posy = b;
-				actx = a;
-				acty = b;
+				SBlock_obj[pickedid].GetComponent<UnblockPuzzleBlock>().posy = y;
+				actx = x;
+				acty = y;
 			}
-			else if (count == 2 && map[a, b + 1] == 2 && map[a, b] == 2 && pick_block == 1 && move_map[a, b + 1] == 1 && move_map[a, b] == 1)
+			else if (count == 2 && map[x, y + 1] == 2 && map[x, y] == 2 && pick_block == 1 && move_map[x, y + 1] == 1 && move_map[x, y] == 1)
 			{
-				SBlock_obj[pickedid].GetComponent<UnblockPuzzleBlock>().posy = b + 1;
-				actx = a;
-				acty = b + 1;
+				SBlock_obj[pickedid].GetComponent<UnblockPuzzleBlock>().posy = y + 1;
+				actx = x;
+				acty = y + 1;
 			}
 
-			if (count == 3 && map[a, b - 1] == 2 && map[a, b - 2] == 2 && map[a, b] == 2 && pick_block == 0 && move_map[a, b - 1] == 1 && move_map[a, b - 2] == 1 && move_map[a, b] == 1)
+			if (count == 3 && map[x, y - 1] == 2 && map[x, y - 2] == 2 && map[x, y] == 2 && pick_block == 0 && move_map[x, y - 1] == 1 && move_map[x, y - 2] == 1 && move_map[x, y] == 1)
 			{
-				SBlock_obj[pickedid].GetComponent<UnblockPuzzleBlock>().posy = b;
-				actx = a;
-				acty = b;
+				SBlock_obj[pickedid].GetComponent<UnblockPuzzleBlock>().posy = y;
+				actx = x;
+				acty = y;
 			}
-			else if (count == 3 && map[a, b - 1] == 2 && map[a, b] == 2 && map[a, b + 1] == 2 && pick_block == 1 && move_map[a, b - 1] == 1 && move_map[a, b] == 1 && move_map[a, b + 1] == 1)
+			else if (count == 3 && map[x, y - 1] == 2 && map[x, y] == 2 && map[x, y + 1] == 2 && pick_block == 1 && move_map[x, y - 1] == 1 && move_map[x, y] == 1 && move_map[x, y + 1] == 1)
 			{
-				SBlock_obj[pickedid].GetComponent<UnblockPuzzleBlock>().posy = b + 1;
-				actx = a;
-				acty = b + 1;
+				SBlock_obj[pickedid].GetComponent<UnblockPuzzleBlock>().posy = y + 1;
+				actx = x;
+				acty = y + 1;
 			}
-			else if (count == 3 && map[a, b + 1] == 2 && map[a, b] == 2 && map[a, b + 2] == 2 && pick_block == 2 && move_map[a, b + 1] == 1 && move_map[a, b] == 1 && move_map[a, b + 2] == 1)
+			else if (count == 3 && map[x, y + 1] == 2 && map[x, y] == 2 && map[x, y + 2] == 2 && pick_block == 2 && move_map[x, y + 1] == 1 && move_map[x, y] == 1 && move_map[x, y + 2] == 1)
 			{
-				SBlock_obj[pickedid].GetComponent<UnblockPuzzleBlock>().posy = b + 2;
-				actx = a;
-				acty = b + 2;
+				SBlock_obj[pickedid].GetComponent<UnblockPuzzleBlock>().posy = y + 2;
+				actx = x;
+				acty = y + 2;
 			}
 		}
 
 		if (orient == 0)
 		{
 			// при движении союзника сталкиваемся с неуязвимой чушью с проверкой верхушек
-			b = SBlock_obj[pickedid].GetComponent<UnblockPuzzleBlock>().posy;
+			y = SBlock_obj[pickedid].GetComponent<UnblockPuzzleBlock>().posy;
 
-			if (count == 2 && map[a + 1, b] == 2 && map[a, b] == 2 && pick_block == 0 && move_map[a + 1, b] == 1 && move_map[a, b] == 1)
+			if (count == 2 && map[x + 1, y] == 2 && map[x, y] == 2 && pick_block == 0 && move_map[x + 1, y] == 1 && move_map[x, y] == 1)
 			{
-					SBlock_obj[pickedid].GetComponent<UnblockPuzzleBlock>().posx = a;
-				actx = a;
-				acty = b;
+					SBlock_obj[pickedid].GetComponent<UnblockPuzzleBlock>().posx = x;
+				actx = x;
+				acty = y;
 			}
-			else if (count == 2 && map[a - 1, b] == 2 && map[a, b] == 2 && pick_block == 1 && move_map[a - 1, b] == 1 && move_map[a, b] == 1)
+			else if (count == 2 && map[x - 1, y] == 2 && map[x, y] == 2 && pick_block == 1 && move_map[x - 1, y] == 1 && move_map[x, y] == 1)
 			{
-					SBlock_obj[pickedid].GetComponent<UnblockPuzzleBlock>().posx = a - 1;
-				actx = a - 1;
-				acty = b;
+					SBlock_obj[pickedid].GetComponent<UnblockPuzzleBlock>().posx = x - 1;
+				actx = x - 1;
+				acty = y;
 			}
 
-			if (count == 3 && map[a + 1, b] == 2 && map[a + 2, b] == 2 && map[a, b] == 2 && pick_block == 0 && move_map[a + 1, b] == 1 && move_map[a + 2, b] == 1 && move_map[a, b] == 1)
+			if (count == 3 && map[x + 1, y] == 2 && map[x + 2, y] == 2 && map[x, y] == 2 && pick_block == 0 && move_map[x + 1, y] == 1 && move_map[x + 2, y] == 1 && move_map[x, y] == 1)
 			{
-					SBlock_obj[pickedid].GetComponent<UnblockPuzzleBlock>().posx = a;
-				actx = a;
-				acty = b;
+					SBlock_obj[pickedid].GetComponent<UnblockPuzzleBlock>().posx = x;
+				actx = x;
+				acty = y;
 			}
-			else if (count == 3 && map[a - 1, b] == 2 && map[a, b] == 2 && map[a + 1, b] == 2 && pick_block == 1 && move_map[a - 1, b] == 1 && move_map[a, b] == 1 && move_map[a + 1, b] == 1)
+			else if (count == 3 && map[x - 1, y] == 2 && map[x, y] == 2 && map[x + 1, y] == 2 && pick_block == 1 && move_map[x - 1, y] == 1 && move_map[x, y] == 1 && move_map[x + 1, y] == 1)
 			{
-					SBlock_obj[pickedid].GetComponent<UnblockPuzzleBlock>().posx = a - 1;
-				actx = a - 1;
-				acty = b;
+					SBlock_obj[pickedid].GetComponent<UnblockPuzzleBlock>().posx = x - 1;
+				actx = x - 1;
+				acty = y;
 			}
-			else if (count == 3 && map[a - 1, b] == 2 && map[a, b] == 2 && map[a - 2, b] == 2 && pick_block == 2 && move_map[a - 1, b] == 1 && move_map[a, b] == 1 && move_map[a - 2, b] == 1)
+			else if (count == 3 && map[x - 1, y] == 2 && map[x, y] == 2 && map[x - 2, y] == 2 && pick_block == 2 && move_map[x - 1, y] == 1 && move_map[x, y] == 1 && move_map[x - 2, y] == 1)
 			{
-					SBlock_obj[pickedid].GetComponent<UnblockPuzzleBlock>().posx = a - 2;
-				actx = a - 2;
-				acty = b;
+					SBlock_obj[pickedid].GetComponent<UnblockPuzzleBlock>().posx = x - 2;
+				actx = x - 2;
+				acty = y;
 			}
 		}
 	}

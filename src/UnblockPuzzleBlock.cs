@@ -45,7 +45,7 @@ public class UnblockPuzzleBlock : MonoBehaviour
 
     void Update()
 	{
-        if ((int)(Mathf.RoundToInt(RealPosX)) == UnblockPuzzle.exit && main)
+        if (Mathf.RoundToInt(RealPosX) == UnblockPuzzle.exit && main)
         {
             generate.Success(); // переход в следующий блок
         }
