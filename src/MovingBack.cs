@@ -39,7 +39,7 @@ public class MovingBack : MonoBehaviour {
 
 		backs = new GameObject[count + 1];
 		for (int i = 0; i < count; i++) {
-			GameObject back = Instantiate(center) as GameObject;
+			GameObject back = Instantiate(center);
 			back.transform.parent = center.transform.parent;
 			backs[i] = back;
 		}
@@ -68,7 +68,7 @@ public class MovingBack : MonoBehaviour {
 		backs = new GameObject[count];
 		backs[0] = center;
 		for (int i = 1; i < count; i++) {
-			GameObject back = Instantiate(center) as GameObject;
+			GameObject back = Instantiate(center);
 			back.transform.parent = center.transform.parent;
 			backs[i] = back;
 		}
@@ -93,7 +93,7 @@ public class MovingBack : MonoBehaviour {
 
 		backs = new GameObject[count + 1];
 		for (int i = 0; i < count; i++) {
-			GameObject back = Instantiate(center) as GameObject;
+			GameObject back = Instantiate(center);
 			back.transform.parent = center.transform.parent;
 			backs[i] = back;
 		}
@@ -138,8 +138,8 @@ public class MovingBack : MonoBehaviour {
 			float xSignxMax = xSign * xMax;
 			int indexFinish = -1;
 			bool destroyed = false;
-			int i = 0, count = backs.Length;
-			while (i < count) {
+			int i = 0, backCount = backs.Length;
+			while (i < backCount) {
 				Transform back = backs[i].transform;
 				float x = back.localPosition.x + xDelta;
 				if ((0f <= xSign && x < xSignxMax) || (xSign < 0f && xSignxMax < x)) {
@@ -155,12 +155,12 @@ public class MovingBack : MonoBehaviour {
 						state = State.FinishLeftEnd;
 						break;
 						case State.FinishLeftEnd:
-						if (i !=  count - 1) {
+						if (i !=  backCount - 1) {
 							indexFinish = i;
 						}
 						Destroy( back.gameObject );
 						destroyed = true;
-						if (count == 1) {
+						if (backCount == 1) {
 							isMove = false;
 						}
 						break;

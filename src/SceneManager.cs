@@ -25,13 +25,11 @@ public class SceneManager : MonoBehaviour {
 	public string nextLevelName;
 	
 	public void LoadScene(int index, int act = -1) {
-		int tmp_fastForwardToAct = act;
-		StartCoroutine(LoadSceneCoroutine(index + 1, null, tmp_fastForwardToAct));
+		StartCoroutine(LoadSceneCoroutine(index + 1, null, act));
 	}
 
 	public void LoadScene(string sceneName, int act = -1) {
-		string tmp_sceneName = sceneName;
-		StartCoroutine(LoadSceneCoroutine(-1, tmp_sceneName, act));
+		StartCoroutine(LoadSceneCoroutine(-1, sceneName, act));
 	}
 	
 	public IEnumerator LoadSceneCoroutine(int index = -1, string sceneName = null, int act = -1) {
@@ -61,7 +59,7 @@ public class SceneManager : MonoBehaviour {
 
 		GameObject receiver = GameObject.Find(ReceiverHolderName);
 		if (null == receiver) {
-			receiver = Instantiate(frameReceiver) as GameObject;
+			receiver = Instantiate(frameReceiver);
 			receiver.name = ReceiverHolderName;
 			DontDestroyOnLoad(receiver);
 		}
