@@ -517,8 +517,7 @@ public class BossFight1 : MonoBehaviour, IAct
         // Сообщение колбэку о завершении
         if (!string.IsNullOrEmpty(callbackObject) && !string.IsNullOrEmpty(callbackFunction))
         {
-            GameObject go = GameObject.Find(callbackObject);
-            go.SendMessage(callbackFunction);
+            GameObject.Find(callbackObject).SendMessage(callbackFunction);
         }
     }
 

@@ -493,8 +493,7 @@ public class BossFight3 : MonoBehaviour, IAct
         // Callback
         if (!string.IsNullOrEmpty(callbackObject) && !string.IsNullOrEmpty(callbackFunction))
         {
-            GameObject obj = GameObject.Find(callbackObject);
-            obj.SendMessage(callbackFunction);
+            GameObject.Find(callbackObject).SendMessage(callbackFunction);
         }
     }
 

@@ -12,7 +12,7 @@ public class FesteMoverSwipe : Swipe
 
     public float delayToStop = 0.3f;
 
-    private Vector3 vector;
+    private Vector3 direction;
     private Vector2 accuracy;
 
     private Character festeCharacter;
@@ -26,8 +26,7 @@ public class FesteMoverSwipe : Swipe
         if(isFastForward)
         {
             feste.transform.position = target.transform.position;
-            Vector2 delta = Vector2.one;
-            SwipeInProcess(delta);
+            SwipeInProcess(Vector2.one);
         }
         else
         {
@@ -57,10 +56,10 @@ public class FesteMoverSwipe : Swipe
 
     public override bool SwipeStarted()
     {
-        vector = target.transform.position - feste.transform.position;
+        direction = target.transform.position - feste.transform.position;
 
-        vector.z = 0;
-        vector.Normalize();
+        direction.z = 0;
+        direction.Normalize();
 
         return true;
     }
@@ -74,7 +73,7 @@ public class FesteMoverSwipe : Swipe
                 StartMoving();
             }
 
-            feste.transform.position += delta.x * vector;
+            feste.transform.position += delta.x * direction;
 
             float distance = Vector2.Distance(feste.transform.position, target.transform.position);
             if (distance < accuracy.magnitude)

@@ -180,11 +180,10 @@ public class Gameplay: MonoBehaviour, IAct
 		}
 	}
 
-	private IEnumerator HelpVanishing(object touchHelper)
+	private IEnumerator HelpVanishing(GameObject touchHelper)
 	{
 		float time = 0.7f;
-		GameObject touchHelperObject = (GameObject)touchHelper;
-		Renderer[] renderers = touchHelperObject.GetComponentsInChildren<Renderer>();
+		Renderer[] renderers = touchHelper.GetComponentsInChildren<Renderer>();
 		while (0 < time) {
 			for(int j = 0; j < renderers.Length; ++j) {
 				Renderer renderer = renderers[j];
@@ -198,7 +197,7 @@ public class Gameplay: MonoBehaviour, IAct
 		    yield return null; // wait for the next frame
 		}
 		
-		Destroy( touchHelperObject );
+		Destroy( touchHelper );
 		isHelpOn = false;
 	}
 
@@ -298,8 +297,7 @@ public class Gameplay: MonoBehaviour, IAct
 			if (!string.IsNullOrEmpty(callbackObject) && !string.IsNullOrEmpty(callbackFunction)) {
 				// Throws if no object has this name. SendMessage calls the named method on every
 				// component of that object.
-				GameObject go = GameObject.Find(callbackObject);
-				go.SendMessage(callbackFunction);
+				GameObject.Find(callbackObject).SendMessage(callbackFunction);
 			}
 
 			onComplete();

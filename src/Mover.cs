@@ -17,7 +17,7 @@ public class Mover : Swipe
 	// В случае, если в течение заданного времени объект неподвижен, 
 	// считается что он не движется.
 	public float delayToStop = 0.3f;
-	Vector3 vector;
+	Vector3 direction;
 	Vector2 accuracy;
 	Vector2 movingObjectStartPosition;
 	Vector2 prevPosition;
@@ -82,9 +82,9 @@ public class Mover : Swipe
 	public override bool SwipeStarted()
 	{
 		movingObjectStartPosition = movingObject.transform.position;
-		vector = target.transform.position - movingObject.transform.position;
-		vector.z = 0;
-		vector.Normalize();
+		direction = target.transform.position - movingObject.transform.position;
+		direction.z = 0;
+		direction.Normalize();
 		accuracy = target.GetComponent<BoxCollider2D>().size;
 		return true;
 	}
@@ -93,8 +93,8 @@ public class Mover : Swipe
 	{	
 		if (delta.x != 0 || delta.y != 0)
 		{
-			Vector3 offsetVector = Vector3.Project(delta, vector);
-			if (onlyForward && Vector2.Angle(offsetVector, vector) >= 90)
+			Vector3 offsetVector = Vector3.Project(delta, direction);
+			if (onlyForward && Vector2.Angle(offsetVector, direction) >= 90)
 			{
 				return true;
 			}
@@ -103,10 +103,10 @@ public class Mover : Swipe
 				StartMoving();
 			}
 			movingObject.transform.position += offsetVector;
-			float dis1 = Vector2.Distance(movingObject.transform.position, target.transform.position);
-			float dis2 = Vector2.Distance(movingObject.transform.position, movingObjectStartPosition);
-			float dis3 = Vector2.Distance(movingObjectStartPosition, target.transform.position);
-			if (dis1 < accuracy.magnitude || dis3 * 1.1f < dis1 + dis2)
+			float distanceToTarget = Vector2.Distance(movingObject.transform.position, target.transform.position);
+			float distanceFromStart = Vector2.Distance(movingObject.transform.position, movingObjectStartPosition);
+			float startToTargetDistance = Vector2.Distance(movingObjectStartPosition, target.transform.position);
+			if (distanceToTarget < accuracy.magnitude || startToTargetDistance * 1.1f < distanceToTarget + distanceFromStart)
 			{
 				movingObject.transform.position = target.transform.position;
 				Complete();
