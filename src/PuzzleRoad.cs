@@ -101,8 +101,8 @@ public class PuzzleRoad : Gameplay {
 			}
 			GameObject.Find("Goal").GetComponent<Goal>().SetBlock(false);
 			if (encore != null){
-				IAct fwd = ActFunctions.ConvertObject(encore);
-				if (fwd!=null)fwd.Play(name, "EncoreComplete", false);
+				IAct encoreAct = ActFunctions.ConvertObject(encore);
+				if (encoreAct!=null)encoreAct.Play(name, "EncoreComplete", false);
 			}
 			else{
 				EncoreComplete();

@@ -147,9 +147,9 @@ public class PuzzleSong : Gameplay
         float scaleY = scaleYMinSin + (1 - coefficient2) * (scaleYMaxSin - scaleYMinSin);
         spriteSin.transform.localScale = new Vector3(scaleX, scaleY, spriteSin.transform.localScale.z);
 
-        float m1 = 1 - GetValumeRed();
-        float m2 = 1 - GetValumeBlue();
-        Color color = new Color(m1, (m1 + m2) / 2, m2);
+        float red = 1 - GetValumeRed();
+        float blue = 1 - GetValumeBlue();
+        Color color = new Color(red, (red + blue) / 2, blue);
 
         for (int index = 0, countIndex = outlinesSin.Length; index < countIndex; ++index)
         {
@@ -171,12 +171,12 @@ public class PuzzleSong : Gameplay
 
         spriteSin.transform.localPosition += Vector3.left * speedSin * Time.deltaTime;
 
-        float moduled = widthSin * spriteSin.transform.localScale.x;
-        if (moduled != 0)
+        float scaledWidth = widthSin * spriteSin.transform.localScale.x;
+        if (scaledWidth != 0)
         {
-            while (moduled < startXSin - spriteSin.transform.localPosition.x)
+            while (scaledWidth < startXSin - spriteSin.transform.localPosition.x)
             {
-                spriteSin.transform.localPosition += Vector3.right * moduled;
+                spriteSin.transform.localPosition += Vector3.right * scaledWidth;
             }
         }
 

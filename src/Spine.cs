@@ -46,9 +46,9 @@ public class Spine : Gameplay
             case Status.InProcess:
                 SimplePanGesture gesture = sender as SimplePanGesture;
                 Vector2 itemPos = transform.position;
-                Vector2 NewspaperNewPos = gesture.WorldTransformCenter;
-                Vector2 NewspaperPrevPos = gesture.PreviousWorldTransformCenter;
-                float angleDiff = SignedAngle(NewspaperPrevPos - itemPos, NewspaperNewPos - itemPos);
+                Vector2 pointerPos = gesture.WorldTransformCenter;
+                Vector2 pointerPrevPos = gesture.PreviousWorldTransformCenter;
+                float angleDiff = SignedAngle(pointerPrevPos - itemPos, pointerPos - itemPos);
                 angleSumm += angleDiff;
 
                 if (SpineInProcess(angleSumm))
